@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SYDENOR.Code.Generator.Base.GenerateSupport;
+
+namespace SYDENOR.Code.Generator.Base.Methods {
+    public static class GenPropertyHelper {
+        public static int MaxNumberOfArrayDimensions(this IEnumerable<IGenProperty> @this) {
+            return @this.Max(pProp => pProp.ReturnType.Mirrored.Dimensions.Count);
+        }
+
+        public static void Add(this IGenProperty property, params IGenPropertyGetterOrSetter[] getterOrSetters) {
+            property.GettorOrSetters = getterOrSetters;
+            foreach (var setter in getterOrSetters) {
+                property.Add(setter);
+            }
+        }
+    }
+}

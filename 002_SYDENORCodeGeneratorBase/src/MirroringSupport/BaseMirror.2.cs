@@ -1,0 +1,19 @@
+using System;
+using SYDENOR.Code.Extension.StringHelper;
+
+namespace SYDENOR.Code.Generator.Base.MirroringSupport {
+    public static class BaseMirror {
+        internal static string GetSpecificTypeNamePart(this Type type) {
+            var tpe = type.Name.TrimEnd("Mirror").ToLowerInvariant();
+            return type.IsInterface ? tpe.TrimStart('i') : tpe;
+        }
+
+        public static string DefineTypeName(Type type) {
+            return DefineTypeName(type.GetSpecificTypeNamePart());
+        }
+
+        public static string DefineTypeName(string typeName) {
+            return string.Format("define-{0}", typeName);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Text.RegularExpressions;
+
+namespace SYDENOR.Code.Generator.CSharp
+{
+    public static class EnumHelpers
+    {
+        public static string ToCSValue(this Enum enumValue)
+        {
+            string typeName = enumValue.GetType().FullName;
+            return new Regex(@"\w+").Replace(enumValue.ToString()
+                                                   .Replace(',', '|'), m => typeName + "." + m.Value);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using SYDENOR.Code.Generator.Base.Modules;
+
+namespace SYDENOR.Code.Generator.CSharp
+{
+  class GenImportList : BaseImportList
+  {
+    public GenImportList( params IGenImport[] imports ) : base( imports )
+    {
+    }
+
+    #region Overrides of BaseImportList
+
+    protected override IGenImport ProcessImport( System.Collections.Generic.IList<IGenImport> import, Int32 i,
+                                                 Int32 count )
+    {
+      return import[i];
+    }
+
+    #endregion
+  }
+}

@@ -1,0 +1,21 @@
+using SYDENOR.Code.Generator.Base.GenerateSupport;
+
+namespace SYDENOR.Code.Generator.CSharp
+{
+  public sealed class GenLock : BaseBlock<IGenMultiLine>
+  {
+    public GenLock(string item, IGenMultiLine body)
+      : base( "(" + item + ")", "{", "}" )
+    {
+      if (body != null)
+      {
+        Add( body );
+      }
+    }
+
+    public override string Declarator
+    {
+      get {return "lock"; }
+    }
+  }
+}

@@ -1,0 +1,17 @@
+using SYDENOR.Code.Generator.Base.Enums;
+using SYDENOR.Code.Generator.Base.GenerateSupport;
+using SYDENOR.Code.Generator.Base.MirroringSupport;
+
+namespace SYDENOR.Code.Generator.Delphi
+{
+	public class GenEnum:BaseEnum
+	{
+		public GenEnum(string id, ITypeTuple baseType) : base(id, "= (", ");", baseType)
+		{}
+
+		public override string Declarator
+		{
+			get { return ""; }
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+using SYDENOR.Code.Generator.Base.ADT;
+using SYDENOR.Code.Generator.Base.GenerateSupport;
+using SYDENOR.Code.Generator.Base.MirroringSupport;
+using SYDENOR.Code.Generator.Base.Members;
+
+namespace SYDENOR.Code.Generator.Delphi
+{
+    public class GenIface : BaseADT, IGenIface
+    {
+        public GenIface(string id, bool publ = true, params ITypeTuple[] baseTypes)
+            : base(id, "", "end;", publ ? GenMemberMode.Public : GenMemberMode.Private, null, null, baseTypes)
+        {
+        }
+
+        protected override IGenMultiLine InternalClone()
+        {
+            throw new NotImplementedException();
+        }
+
+        public override void AddSingle(IGenLine obj)
+        {
+            this.Add(new GenBaseLineWrapper(obj));
+        }
+
+        public override IGenMultiLine Add(IGenMultiLine obj)
+        {
+            return !this.TryAddMethod(obj) ? base.Add(obj) : obj;
+        }
+
+        protected override string PostIdentifier
+        {
+            get
+            {
+                return " = interface(IInterface)" + this.Attributes.ToDelphiDecl();
+            }
+        }
+
+        public static implicit operator GenIface(string id)
+        {
+            return new GenIface(id);
+        }
+
+        public override string Declarator
+        {
+            get
+            {
+                return "";
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using SYDENOR.Code.Generator.Base.GenerateSupport;
+using SYDENOR.Code.Generator.Base.Modules;
+
+namespace SYDENOR.Code.Generator.Delphi
+{
+    internal class GenImportList : BaseImportList
+    {
+        public GenImportList(params IGenImport[] imports)
+            : base(imports)
+        {
+        }
+
+        protected override IGenImport ProcessImport(IList<IGenImport> import, int i, int count)
+        {
+            import[i].EOL = (i < (count - 1)) ? "," : ";";
+
+            return import[i];
+        }
+    }
+}

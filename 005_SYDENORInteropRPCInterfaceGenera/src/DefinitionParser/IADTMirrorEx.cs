@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using JetBrains.Annotations;
+using SYDENOR.Code.Extension;
+using SYDENOR.Code.Extension.ObjectHelper;
+using SYDENOR.Code.Generator.Base.ADT;
+using SYDENOR.Code.Generator.Base.Infrastructure;
+using SYDENOR.Code.Generator.Base.MirroringSupport;
+using SYDENOR.Code.Generator.Base.MirroringSupport.Builder;
+using SYDENOR.Data.Yaml;
+using SYDENOR.Interop.RPC.InterfaceGenerator.Mirror;
+using SYDENOR.Interop.RPC.Shared;
+using YmlYamlException = SYDENOR.Data.Yaml.YamlException;
+
+#pragma warning disable 1591
+namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser
+{
+    // ReSharper disable once InconsistentNaming
+    internal static class IADTMirrorEx
+    {
+        private static void AnalyzeFieldDefinition(this IADTMirror @this, IMappingEntry fieldDef)
+        {
+            if (!(fieldDef.Key is IScalar))
+                throw new ArgumentException(string.Format("the types of field pair {0}", fieldDef.GetType()),
+                    "fieldDef");
+
+            var mappingValue = fieldDef.Value as IMapping;
+
+            if (mappingValue != null)
+            {
+                // we found a anonymous typed struct member
+                // => we create alias typedef and add this member to the current user defined type
+
+                // typed anonymous define a type alias which is named like the member.
+                Mirror.Shared.ParseAlias(@this, fieldDef, true);
+            }
+
+            // it's an scalar type => add it to the current user defined type
+            else if (fieldDef.Value is IScalar)
+                @this.Members.Add(new NameTypePair(fieldDef.KeyText(), fieldDef.ValueText()));
+        }
+
+        private static IEnumerable<IMappingEntry> GetFieldDefinitions<TADTType>(IMapping field)
+            where TADTType : IADTMirror
+        {
+            return field;
+        }
+    }
+}
