@@ -2,7 +2,7 @@ namespace SYDENOR.Code.Extension.ComputerLanguages
 {
     public static class LanguageEx
     {
-        public static string DelphiToDotNetName( string name )
+        public static string DelphiToDotNetName( this string name )
         {
             //used for pointers:
             name = name.TrimStart('^');

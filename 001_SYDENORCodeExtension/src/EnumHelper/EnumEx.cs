@@ -72,6 +72,17 @@ namespace SYDENOR.Code.Extension.EnumHelper
                 select (TEnumType) a.enumField.GetValue(null);
         }
 
+        /// <summary>
+        ///   The first declared name of the value (Enum.ToString may give any name of an aliased value).
+        /// </summary>
+        public static string ToStableName(this Enum @this)
+        {
+            var field = @this.GetType().GetFields(BindingFlags.Static | BindingFlags.Public)
+                             .OrderBy(f => f.MetadataToken)
+                             .FirstOrDefault(f => Equals(f.GetValue(null), @this));
+            return field != null ? field.Name : @this.ToString();
+        }
+
         public static void ThrowIfNotValidEnumType(this Type @this)
         {
             if (@this == null)
