@@ -131,7 +131,7 @@ namespace SYDENOR.Interop.RPC.Shared.IPC
                 HttpPort = IPCDispatcher.DispatcherHttpPort,
                 ProcessID = DispatcherHelper.CurrentProcessID,
                 AppDomainID = AppDomain.CurrentDomain.Id,
-                LanguageID = ComputerLanguages.Language.English
+                LanguageID = Code.Extension.ComputerLanguages.Language.CSharp
             }.Write(instanceKey);
 
             return true;
