@@ -10,7 +10,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators {
   using System.Linq;
   using Backend;
   using DefinitionParser;
-  using ObjectHelper;
+  using Code.Extension.ObjectHelper;
 
   public static class Reference {
 

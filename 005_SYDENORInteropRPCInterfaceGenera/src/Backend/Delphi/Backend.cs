@@ -77,9 +77,9 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
                         "{$MINENUMSIZE 1}",
                         "{$IMAGEBASE $400000}",
                         "{$IMPLICITBUILD ON}",
-                    }.Select(GenDirective.FromString);
+                    }.Select(directive => GenDirective.FromString(directive.Trim('{', '}')));
 
-                defaultDirectives.ForEach(sw.WriteLine);
+                defaultDirectives.ForEach(directive => sw.WriteLine(directive.Directive.Content));
                 sw.WriteLine();
 
                 Action<TextWriter, string, IEnumerable<string>> writeSection =
@@ -363,7 +363,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
             {
                 checkedModuleName = GetNamespaceIdentifier(nameSpace, checkedModuleName);
             }
-            var module = new GenModule(checkedModuleName, ProgramState.Settings.Value().CompanyName)
+            var module = new GenModule(checkedModuleName, ProgramState.Settings.GetActive().CompanyName)
             {
                 Directory = LanguageSpecificDirectory(GenerateDirectory).FullName
             };

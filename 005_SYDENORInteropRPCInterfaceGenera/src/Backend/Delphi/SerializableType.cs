@@ -3,6 +3,9 @@ using System.Linq;
 using SYDENOR.Code.Extension.ComputerLanguages;
 using SYDENOR.Code.Extension.ObjectHelper;
 using SYDENOR.Code.Extension.TypeHelper;
+using SYDENOR.Code.Generator.Base.Classes;
+using SYDENOR.Code.Generator.Base.Enums;
+using SYDENOR.Code.Generator.Base.Records;
 using SYDENOR.Code.Generator.Base.Infrastructure;
 using SYDENOR.Code.Generator.Base.Methods;
 using SYDENOR.Code.Generator.Base.MirroringSupport;
@@ -18,7 +21,8 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
 
         bool TryGetParent(IUserDefinedType userDefinedType, out string parent)
         {
-            return userDefinedType[Language].Extension.TryGetValue("_parent", out parent);
+            parent = null;
+            return userDefinedType[Language]?.Extension?.TryGetValue("_parent", out parent) == true;
         }
 
         public SerializableType(ITypeTuple typeTuple, Language language = Language.Delphi)
@@ -29,7 +33,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
             JsonType = DetermineJsonType(Kind, Dimensions.Length - (HasImplicitDimension() ? 1 : 0));
         }
 
-        static JsonType DetermineJsonType(SerializableKind kind,int dimensions)
+        internal static JsonType DetermineJsonType(SerializableKind kind,int dimensions)
         {
             if (dimensions > 1)
                 return JsonType.Array;

@@ -36,13 +36,13 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.CallingStubs
             Reference.AddStandardEnumUsings(@this, namespace_);
             @this.AddStdUsings(genModule);
 
-            var snd = @this.CreateCompontentClass(ifaceName, senderName, RPCExportTarget.Client, namespace_);
+            var snd = @this.CreateCompontentClass(ifaceName, senderName, RPCExportTarget.Sender, namespace_);
             snd.Attributes.AddIfNotNull(@this.CreateGuidAttribute(parser.SenderGuid));
 
             var guidsPair = new[]
             {
-                @this.CeateGuidConst(GuidIndex.Interface, namespace_, ifaceName, parser.IfaceGuid),
-                @this.CeateGuidConst(GuidIndex.Sender, namespace_, ifaceName, parser.SenderGuid),
+                @this.CeateGuidConst(GuidIndex.CalleeTypeID, namespace_, ifaceName, parser.IfaceGuid),
+                @this.CeateGuidConst(GuidIndex.CallerTypeID, namespace_, ifaceName, parser.SenderGuid),
             };
 
             var guids = new List<Guid>();

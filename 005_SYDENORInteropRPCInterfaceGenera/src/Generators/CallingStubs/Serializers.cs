@@ -25,7 +25,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.CallingStubs
             var maxParameterArrayDimensions = unpackerParams.MaxNumberOfArrayDimensions();
 
             var guidList = guids.ToList();
-            guidList.Add(@this.CeateGuidConst(GuidIndex.Unpacker, sender.Namespace, ifaceName, declaration.Guid));
+            guidList.Add(@this.CeateGuidConst(GuidIndex.MethodID, sender.Namespace, ifaceName, declaration.Guid));
 
             @this.CreateCallingStub(sender, declaration, maxParameterArrayDimensions, guidList);
 

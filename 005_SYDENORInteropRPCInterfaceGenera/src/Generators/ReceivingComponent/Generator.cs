@@ -45,7 +45,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.ReceivingComponent
             var guidConsts = new[]
                              {
                                  // 4. create a namespace level guid for the interface, so the components can be registered globally
-                                 @this.CeateGuidConst(GuidIndex.Receiver, genNamespace, name, parser.IfaceGuid)
+                                 @this.CeateGuidConst(GuidIndex.CalleeTypeID, genNamespace, name, parser.IfaceGuid)
                              };
 
             // 5. create method signature and multicast event for each method
@@ -60,7 +60,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.ReceivingComponent
             {
                 // parameter without the Result value! in the unpacker we use this directly 
                 var parameters = // cut of the returnValue!
-                    decl.Parameters.ToArray(0, 0, -1);
+                    decl.Parameters.ToArray(0, 0);
 
 
                 @this.CreateEvent(@class, decl, parameters);
@@ -76,7 +76,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.ReceivingComponent
 
                 var guids = guidConsts.ToList();
 
-                guids.Add(@this.CeateGuidConst(GuidIndex.Unpacker, genNamespace, name, decl.Guid));
+                guids.Add(@this.CeateGuidConst(GuidIndex.MethodID, genNamespace, name, decl.Guid));
 
                 registerMethodGuids.Add(decl.Guid);
 
