@@ -15,7 +15,7 @@ namespace SYDENOR.Code.Generator.CSharp
 
 
 
-    public GenConst(string id, ITypeTuple type,  object value) : base(id)
+    public GenConst(string id, ITypeTuple type,  object value) : base(id, false)
     {
       Type = type;
       Value = value;

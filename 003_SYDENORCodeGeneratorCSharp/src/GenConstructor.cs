@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using SYDENOR.Code.Extension.StringHelper;
 using SYDENOR.Code.Generator.Base.GenerateSupport;
 using SYDENOR.Code.Generator.Base.Members;

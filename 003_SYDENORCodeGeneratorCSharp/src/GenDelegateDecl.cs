@@ -15,9 +15,14 @@ namespace SYDENOR.Code.Generator.CSharp
   public class GenDelegateDecl : GenMethod
   {
     public GenDelegateDecl(string name, ITypeTuple returnType,  params IParameterTuple[] parameters)
-      : base(name, returnType, GenMemberMode.Interface | GenMemberMode.Public, parameters)
+      : base(name, returnType, GenMemberMode.Delegate | GenMemberMode.Public, parameters)
     {
       InterfaceMethod = true;
+    }
+
+    protected override IGenMultiLine InternalClone()
+    {
+      return new GenDelegateDecl(Identifier, ReturnType, Parameters == null ? null : System.Linq.Enumerable.ToArray(Parameters));
     }
 
     protected override IGenLine BlockEnd(Int32 indent)

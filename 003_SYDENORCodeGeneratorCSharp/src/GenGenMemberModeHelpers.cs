@@ -21,7 +21,7 @@ namespace SYDENOR.Code.Generator.CSharp
       var distinctMemberModes = from mode in EnumEx.GetDistinctEnumMembers<GenMemberMode>() where mode != GenMemberMode.Default where modes.HasFlag(mode) select mode;
 
       // ReSharper disable once PossibleMultipleEnumeration
-      var hasMemberMode = string.Join( " ", distinctMemberModes.Select(mode => mode.ToString().ToLowerInvariant()) );
+      var hasMemberMode = string.Join( " ", distinctMemberModes.Select(mode => mode.ToStableName().ToLowerInvariant()) );
 
       return hasMemberMode;
     }
@@ -34,7 +34,7 @@ namespace SYDENOR.Code.Generator.CSharp
     // ReSharper disable once InconsistentNaming
     public static String ToCSDecl(this GenPassMode mode)
     { 
-      return mode == GenPassMode.Value ? "" : mode.ToString().ToLowerInvariant();
+      return mode == GenPassMode.None ? "" : mode.ToStableName().ToLowerInvariant();
     }
   }
 }

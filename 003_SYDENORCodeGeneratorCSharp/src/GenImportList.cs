@@ -18,5 +18,14 @@ namespace SYDENOR.Code.Generator.CSharp
     }
 
     #endregion
+
+    protected override SYDENOR.Code.Generator.Base.GenerateSupport.IGenMultiLine InternalClone()
+    {
+      return new GenImportList( System.Linq.Enumerable.ToArray( Imports ) );
+    }
+
+    protected override void InternalCloneMembers( SYDENOR.Code.Generator.Base.GenerateSupport.IGenMultiLine clone )
+    {
+    }
   }
 }

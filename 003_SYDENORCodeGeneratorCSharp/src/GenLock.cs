@@ -13,6 +13,11 @@ namespace SYDENOR.Code.Generator.CSharp
       }
     }
 
+    protected override IGenMultiLine InternalClone()
+    {
+      return new GenLock( Identifier.Substring( 1, Identifier.Length - 2 ), null );
+    }
+
     public override string Declarator
     {
       get {return "lock"; }

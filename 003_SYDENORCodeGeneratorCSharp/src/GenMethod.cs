@@ -12,7 +12,7 @@ namespace SYDENOR.Code.Generator.CSharp
     public abstract class GenMethod : BaseMethod
     {
         protected GenMethod(string name, ITypeTuple returnType = null, GenMemberMode mode = GenMemberMode.Public, params IParameterTuple[] parameters)
-            : base(name, "{", "}", returnType, mode, parameters)
+            : base(name, "{", "}", returnType, mode, null, null, parameters)
         {
             if (parameters == null) return;
             var error = parameters.Where(parameter => parameter != null).Where(parameter => parameter.Mirrored == null || parameter.Name == null).SingleOrDefault();
@@ -48,7 +48,7 @@ namespace SYDENOR.Code.Generator.CSharp
         {
             var invokation = current.Trim().EndsWith("(");
             GenPassMode pm = parameter.PassMode;
-            GenPassMode effective = pm.HasFlag(GenPassMode.FlagDefaultValue) ? GenPassMode.None : parameter.PassMode;
+            GenPassMode effective = pm.HasFlag(GenPassMode.Optional) ? GenPassMode.None : parameter.PassMode;
             var typename = parameter.Mirrored.ToCSDecl();
             string result = current
                             + (invokation ? "" : ", ")
@@ -58,12 +58,12 @@ namespace SYDENOR.Code.Generator.CSharp
                             + parameter.Name;
             if (isDecl)
             {
-                if (pm == GenPassMode.OutFlagDefaultValue)
+                if (pm == GenPassMode.OptionalWithDefault)
                 {
                     result += " = default(" + typename + ")";
                 }
 
-                if (pm == GenPassMode.ParamFlagDefaultValue)
+                if (pm == GenPassMode.OptionalWithValue)
                 {
                     result += " = " + parameter.DefaultValue.ToLiteral();
                 }

@@ -15,8 +15,8 @@ namespace SYDENOR.Code.Generator.CSharp
         {
             return new[]
                    {
-                       new GenPropertyGetterOrSetter(GenPropertyKind.Getter),
-                       new GenPropertyGetterOrSetter(GenPropertyKind.Setter, GenMemberMode.@private)
+                       new GenPropertyGetterOrSetter(GenPropertyKind.Get),
+                       new GenPropertyGetterOrSetter(GenPropertyKind.Set, GenMemberMode.Private)
                    };
             
         }
@@ -24,11 +24,11 @@ namespace SYDENOR.Code.Generator.CSharp
         /// <summary>
         /// Initializes a new instance of the <see cref="GenPropertyGetterOrSetter" /> class.
         /// </summary>
-        /// <param name="kind">The kind, must be GenPropertyKind.Getter or GenPropertyKind.Setter.</param>
+        /// <param name="kind">The kind, must be GenPropertyKind.Get or GenPropertyKind.Setter.</param>
         /// <param name="mode">The property mode.</param>
         ///<param name="body">The body, leave null for interface members.</param>
-        public GenPropertyGetterOrSetter(GenPropertyKind kind, GenMemberMode mode = GenMemberMode.@public, IGenMultiLine body = null)
-            : base(kind.ToString().ToLowerInvariant(), null, mode)
+        public GenPropertyGetterOrSetter(GenPropertyKind kind, GenMemberMode mode = GenMemberMode.None, IGenMultiLine body = null)
+            : base(kind.ToString().ToLowerInvariant(), null, mode, null)
         {
             SimpleName = Identifier;
             PropertyKind = kind;
@@ -42,6 +42,11 @@ namespace SYDENOR.Code.Generator.CSharp
 
         public GenPropertyKind PropertyKind { get; set; }
         public string SimpleName { get; set; }
+
+        protected override IGenMultiLine InternalClone()
+        {
+            return new GenPropertyGetterOrSetter(PropertyKind, Mode) { InterfaceMethod = InterfaceMethod, SimpleName = SimpleName };
+        }
 
         protected override IGenLine BlockEnd(int indent)
         {

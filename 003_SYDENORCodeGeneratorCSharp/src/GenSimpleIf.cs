@@ -33,6 +33,12 @@ namespace SYDENOR.Code.Generator.CSharp
 
     public class GenForeach : BaseBlock<IGenMultiLine>
     {
+        public GenForeach(string iteration, IGenMultiLine body)
+            : base("(" + iteration + ")", "{", "}")
+        {
+            Add(body);
+        }
+
         public override string Declarator
         {
             get { return "foreach"; }

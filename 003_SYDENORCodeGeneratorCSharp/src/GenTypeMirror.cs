@@ -187,7 +187,7 @@ namespace SYDENOR.Code.Generator.CSharp
             CSharpMapping.TryLocalToMirror( immutableTypeName, out primitiveType );
 
             var tmpResult = primitiveType.CopyIfNotNull() ??
-                            new TypeTuple( Type.GetType(typeName, false) );
+                            new TypeTuple( Type.GetType(typeName, false), null );
 
             return tmpResult ;
           }

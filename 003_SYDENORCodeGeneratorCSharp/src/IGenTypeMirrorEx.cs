@@ -6,6 +6,9 @@ namespace SYDENOR.Code.Generator.CSharp
 {
   public static class IGenTypeMirrorEx
   {
+    // the C# declaration is registered by GenTypeMirror's static constructor
+    static IGenTypeMirrorEx() { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GenTypeMirror).TypeHandle); }
+
     /// <summary>
     /// To the CS decl.
     /// </summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using SYDENOR.Code.Generator.Base.GenerateSupport;
 using SYDENOR.Code.Generator.Base.Methods;
 using SYDENOR.Code.Generator.Base.Members;
@@ -14,6 +15,11 @@ namespace SYDENOR.Code.Generator.Delphi
         }
 
         #region Overrides of GenMethod
+
+        protected override IGenMultiLine InternalClone()
+        {
+            return new GenDelegateDecl(Identifier, ReturnType, Parameters == null ? null : Parameters.ToArray());
+        }
 
         protected override string PrintProlog()
         {

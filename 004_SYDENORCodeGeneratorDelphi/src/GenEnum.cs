@@ -9,6 +9,11 @@ namespace SYDENOR.Code.Generator.Delphi
 		public GenEnum(string id, ITypeTuple baseType) : base(id, "= (", ");", baseType)
 		{}
 
+		protected override IGenMultiLine InternalClone()
+		{
+			return new GenEnum(Identifier, BaseType);
+		}
+
 		public override string Declarator
 		{
 			get { return ""; }

@@ -7,7 +7,7 @@ namespace SYDENOR.Code.Generator.Delphi
     public class GenEventDecl : GenProperty
     {
         public GenEventDecl(string name, ITypeTuple delegateType, GenMemberMode mode, params IGenPropertyGetterOrSetter[] getterOrSetters)
-            : base(name, delegateType, mode | GenMemberMode.MPublicSetterGetterDecl, getterOrSetters)
+            : base(name, delegateType, mode | GenMemberMode.Public, getterOrSetters)
         {
         }
     }

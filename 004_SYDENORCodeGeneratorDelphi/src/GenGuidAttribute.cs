@@ -6,7 +6,7 @@ namespace SYDENOR.Code.Generator.Delphi
 {
 	public class GenGuidAttribute:BaseAttribute
 	{
-		public GenGuidAttribute(Guid guid):base(GenTypeMirror.Guid, guid.ToString("B").ToUpperInvariant().Quote("'","'"))
+		public GenGuidAttribute(Guid guid):base(GenTypeMirror.Guid, guid.ToString("B").ToUpperInvariant().Quote("'","'"), "")
 		{}
 	}
 }

@@ -1,3 +1,5 @@
+using System.Linq;
+using SYDENOR.Code.Generator.Base.GenerateSupport;
 using SYDENOR.Code.Generator.Base.MirroringSupport;
 using SYDENOR.Code.Generator.Base.Members;
 using SYDENOR.Code.Generator.Base.Methods;
@@ -10,6 +12,11 @@ namespace SYDENOR.Code.Generator.Delphi
             : base(name, returnType, genMemberMode, parameters)
         {
             this.InterfaceMethod = true;
+        }
+
+        protected override IGenMultiLine InternalClone()
+        {
+            return new GenIfaceMethod(Identifier, ReturnType, Mode, Parameters == null ? null : Parameters.ToArray());
         }
     }
 }

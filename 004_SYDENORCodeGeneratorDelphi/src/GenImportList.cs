@@ -17,5 +17,14 @@ namespace SYDENOR.Code.Generator.Delphi
 
             return import[i];
         }
+
+        protected override IGenMultiLine InternalClone()
+        {
+            return new GenImportList(System.Linq.Enumerable.ToArray(Imports));
+        }
+
+        protected override void InternalCloneMembers(IGenMultiLine clone)
+        {
+        }
     }
 }

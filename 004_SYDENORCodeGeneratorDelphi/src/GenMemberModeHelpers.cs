@@ -21,14 +21,14 @@ namespace SYDENOR.Code.Generator.Delphi
             var selectedItems = EnumEx.GetDistinctEnumMembers<GenMemberMode>()
                 .Where(mode => mode != GenMemberMode.None)
                 .Where(mode => modes.HasFlag(mode))
-                .Select(mode => mode == GenMemberMode.External ? "class" : ((IConvertible)mode).ToString().ToLowerInvariant());
+                .Select(mode => mode == GenMemberMode.Static ? "class" : mode.ToStableName().ToLowerInvariant());
 
             return string.Join(" ", selectedItems);
         }
 
         private static string SpecialHandlingOnConst(GenMemberMode modes, ITypeTuple type)
         {
-            return modes.HasFlag(GenMemberMode.Const) && (type != null)
+            return modes.HasFlag(GenMemberMode.Static | GenMemberMode.Readonly) && (type != null)
                        ? IsPrimitiveTypeOrString(type) ? "const" : null
                        : null;
         }
@@ -45,7 +45,7 @@ namespace SYDENOR.Code.Generator.Delphi
                 case GenPassMode.AsIs:
                     return "";
 
-                case GenPassMode.Var:
+                case GenPassMode.Ref:
                     return "var";
 
                 default:

@@ -12,7 +12,7 @@ namespace SYDENOR.Code.Generator.Delphi
     {
         protected GenMethod(string name, ITypeTuple returnType, GenMemberMode mode, params IParameterTuple[] parameters)
             : base(name, "", "end;", returnType, mode, null,
-                k => new GenSection(k), parameters)
+                k => new GenSection(k == GenSectionKind.Implementation ? GenSectionKind.Begin : k), parameters)
         {
         }
 

@@ -1,6 +1,7 @@
 using SYDENOR.Code.Generator.Base.ADT;
 using SYDENOR.Code.Generator.Base.Classes;
 using SYDENOR.Code.Generator.Base.GenerateSupport;
+using SYDENOR.Code.Generator.Base.Members;
 using SYDENOR.Code.Generator.Base.Methods;
 using SYDENOR.Code.Generator.Base.Modules;
 using SYDENOR.Code.Extension.ObjectHelper;

@@ -31,7 +31,7 @@ namespace SYDENOR.Code.Generator.Delphi
 				element.AddSingle(declLine);
 			else
 				foreach (var visibility in VisibilityModes.Where(visibility => method.Mode.HasFlag(visibility)))
-					if (Enum.TryParse(visibility.ToString(), out GenSectionKind secKind))
+					if (Enum.TryParse(visibility.ToStableName(), out GenSectionKind secKind))
 					{
 						element[secKind].AddSingle(declLine);
 						break;

@@ -1,4 +1,5 @@
 using System.Linq;
+using SYDENOR.Code.Extension.EnumHelper;
 using SYDENOR.Code.Extension.ObjectHelper;
 using SYDENOR.Code.Generator.Base.GenerateSupport;
 using SYDENOR.Code.Generator.Base.Classes;
@@ -11,7 +12,7 @@ namespace SYDENOR.Code.Generator.Delphi
 {
     public class GenSection : BaseBlock<IGenMultiLine>
     {
-        public GenSection(GenSectionKind kind) : this(kind.ToString().ToLowerInvariant(),kind){}
+        public GenSection(GenSectionKind kind) : this(kind.ToStableName().ToLowerInvariant(),kind){}
 
         protected GenSection(string identifier, GenSectionKind kind):
             base(identifier,"", "", kind, 
@@ -19,6 +20,11 @@ namespace SYDENOR.Code.Generator.Delphi
             )
         {}
         #region Overrides of BaseBlock<IGenMultiLine>
+
+        protected override IGenMultiLine InternalClone()
+        {
+            return new GenSection(Identifier, Kind.Value);
+        }
 
         public override string Declarator
         {

@@ -31,6 +31,11 @@ namespace SYDENOR.Code.Generator.Delphi
 			return base.Add(body);
 		}
 
+		protected override IGenMultiLine InternalClone()
+		{
+			return new GenSimpleBlock((System.Collections.Generic.IEnumerable<IGenMultiLine>) null, PostIdentifier);
+		}
+
 		public override string Declarator
 		{
 			get

@@ -43,6 +43,11 @@ namespace SYDENOR.Code.Generator.Delphi
                 yield return line;
         }
 
+        protected override IGenMultiLine InternalClone()
+        {
+            return new GenSwitch(Identifier);
+        }
+
         public override string Declarator
         {
             get { return "case"; }

@@ -267,6 +267,9 @@ namespace SYDENOR.Code.Generator.Delphi
 
 	public static class GenTypeMirrorHelper
 	{
+		// the Pascal declaration is registered by GenTypeMirror's static constructor
+		static GenTypeMirrorHelper() { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GenTypeMirror).TypeHandle); }
+
 		public static string ToDelphiDecl(this ITypeTuple @this, bool stripNamespace = false, bool specificArrayDimensions = true)
 		{
 			return @this.ToNativeDecl(Language.Pascal,stripNamespace,specificArrayDimensions);

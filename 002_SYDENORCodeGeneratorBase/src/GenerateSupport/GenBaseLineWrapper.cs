@@ -20,6 +20,16 @@ namespace SYDENOR.Code.Generator.Base.GenerateSupport
 
         public IGenLine Line { get; set; }
 
+        protected override IGenMultiLine InternalClone()
+        {
+            var clone = (GenBaseLineWrapper) MemberwiseClone();
+            clone.Line = Line.DeepCloneOp();
+            clone.ToReplace = null;
+            return clone;
+        }
+
+        protected override void InternalCloneMembers(IGenMultiLine clone) { }
+
 
 
         public override string ToString()

@@ -16,14 +16,18 @@ namespace SYDENOR.Code.Generator.Base.GenerateSupport
         Protected,
         Public,
         Published,
-        Implementation,
         Var,
+        Implementation,
         Begin,
         Try,
         Except,
         Finally,
         Initialization,
         Finalization,
+        ForLoopBody,
+        protectedSection = Protected,
+        ClassConstant = Public,
+        InitializationPost = Initialization,
     }
 
     public delegate IGenBlock<TElement> CreateNewSubSection<TElement>(GenSectionKind kind)

@@ -24,6 +24,8 @@ namespace SYDENOR.Code.Generator.Base.Infrastructure
             Generated = generated;
         }
 
+        public UnitDesciptor(IFullyQualifiedName unit) : this(null, unit.FullyQualified) { }
+
 
 
         #region Object Members

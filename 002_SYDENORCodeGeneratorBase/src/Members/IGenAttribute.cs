@@ -23,6 +23,12 @@ namespace SYDENOR.Code.Generator.Base.Members
         Stdcall     = 1 << 10,
         Published   = 1 << 11,
         Override    = 1 << 12,
+        Virtual     = 1 << 13,
+        Register    = 1 << 14,
+        Write       = 1 << 15,
+        Default     = None,
+        Instance    = None,
+        InstanceMember = None,
     }
 
     public interface IGenAttribute : IIdentifiable, IGenLine

@@ -14,6 +14,8 @@ namespace SYDENOR.Code.Generator.Base.Methods
         Optional = 1 << 10,
         OptionalWithDefault = Optional + (1 << 11),
         OptionalWithValue = Optional + (1 << 12),
+        Default = None,
+        AsIs = None,
     }
 
     public interface IParameterTuple : Extension.ObjectHelper.IDeepCloneable<IParameterTuple>

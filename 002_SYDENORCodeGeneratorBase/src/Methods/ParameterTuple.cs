@@ -9,7 +9,7 @@ namespace SYDENOR.Code.Generator.Base.Methods
             : this(genTypeMirror == null ? null : genTypeMirror.ToTypeTuple(userDefinedType), name, genPassMode, defaultValue)
         {}
 
-        public ParameterTuple(ITypeTuple genTypeMirror, string name, GenPassMode genPassMode, object defaultValue = null)
+        public ParameterTuple(ITypeTuple genTypeMirror, string name, GenPassMode genPassMode = GenPassMode.Default, object defaultValue = null)
         {
             Type = genTypeMirror;
             Name = name;

@@ -10,7 +10,7 @@ namespace SYDENOR.Code.Generator.Base.Modules {
         private readonly HashSet<IGenImport> _imports;
         protected abstract IGenImport ProcessImport(IList<IGenImport> import, int i, int count);
 
-        protected BaseImportList(params IGenImport[] imports) : base(null) {
+        protected BaseImportList(params IGenImport[] imports) : base(null, false) {
             _imports = new HashSet<IGenImport>(imports);
         }
 

@@ -1,0 +1,6 @@
+namespace SYDENOR.Code.Generator.Base.ADT
+{
+    public interface IGenIface : IGenADT
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace SYDENOR.Code.Extension.EnvironmentHelper
+{
+    // imported by Modules/BaseModule.cs; holds nothing
+}

@@ -1,0 +1,4 @@
+namespace SYDENOR.Code.Generator.Base.Helper
+{
+    // imported by ADT/BaseADTMirror.cs; holds nothing
+}
