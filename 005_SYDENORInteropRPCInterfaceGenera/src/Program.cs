@@ -49,7 +49,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator
             RunBackend(license, definitionDirectory, genDir);
         }
 
-        private static void RunFrontEnd([NotNull] DirectoryInfo definitionDirectory)
+        internal static void RunFrontEnd([NotNull] DirectoryInfo definitionDirectory)
         {
             ConvertAction convertAction = (pFile, pBuffer) =>
             {

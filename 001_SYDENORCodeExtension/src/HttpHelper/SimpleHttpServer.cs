@@ -70,7 +70,7 @@ namespace SYDENOR.Code.Extension.HttpHelper
                 
                 HttpListenerRequest request = context.Request;
                 HttpListenerResponse response = context.Response;
-                if ( request.IsAuthenticated )
+                if ( context.User != null && context.User.Identity.IsAuthenticated ) // as request.IsAuthenticated on .NET (always false on Mono)
                 {
                     if ( request.Url.AbsolutePath == "/favicon.ico" )
                     {

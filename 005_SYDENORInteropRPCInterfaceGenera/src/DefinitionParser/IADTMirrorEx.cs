@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JetBrains.Annotations;
 using SYDENOR.Code.Extension;
 using SYDENOR.Code.Extension.ObjectHelper;
@@ -18,6 +19,25 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser
     // ReSharper disable once InconsistentNaming
     internal static class IADTMirrorEx
     {
+        /// <summary>Fills the members (fields and aliases) of a record/class mirror from its definition entry.</summary>
+        public static TADTMirror Fill<TADTMirror>(this TADTMirror @this, IMappingEntry definition)
+            where TADTMirror : IADTMirror
+        {
+            var fields = definition.Value as IMapping;
+            var fieldList = definition.Value as ISequence;
+            if (fields == null && fieldList == null)
+                throw new YmlYamlException(string.Format("the definition of {0} holds no fields", definition.KeyText()));
+
+            // fields are written either as one mapping or as a list of single-entry mappings
+            var mappings = fields != null ? new[] { fields } : fieldList.OfType<IMapping>();
+            foreach (var mapping in mappings)
+                foreach (var fieldDef in GetFieldDefinitions<TADTMirror>(mapping))
+                    @this.AnalyzeFieldDefinition(fieldDef);
+
+            ProgramState.Logger.Log(@this, "filled {0} with {1} members", @this, @this.Members.Count);
+            return @this;
+        }
+
         private static void AnalyzeFieldDefinition(this IADTMirror @this, IMappingEntry fieldDef)
         {
             if (!(fieldDef.Key is IScalar))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -20,6 +21,7 @@ using SYDENOR.Code.Generator.Base.Methods;
 using SYDENOR.Code.Generator.Base.MirroringSupport;
 using SYDENOR.Code.Generator.Base.Records;
 using SYDENOR.Code.Generator.CSharp;
+using SYDENOR.Code.Generator.CSharp.Infrastructure;
 using SYDENOR.Data.Yaml;
 using SYDENOR.Interop.RPC.InterfaceGenerator.Licensing;
 using SYDENOR.Interop.RPC.InterfaceGenerator.Mirror;

@@ -14,7 +14,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi {
                 var state = parserState[pType];
                 return state == null ? null : state.ToString();
             };
-            Language currentLanguage = typeof(Extensions).GetCurrentLanguage();
+            Language currentLanguage = ConverterBase.GetCurrentLanguage(typeof(Extensions));
             ((IUserDefinedType)@this)[currentLanguage] = new Alias {
                 Unit = stateOrNull(ParserStateType.Unit),
                 Directory = stateOrNull(ParserStateType.ImportFrom),
