@@ -126,7 +126,7 @@ namespace SYDENOR.Code.Extension.HttpHelper
                 builder.Append(_major.ToString().ToLowerInvariant());
             builder.Append('/').Append(_minor);
             if (_qValue < 1.0f)
-                builder.AppendFormat(";q={0:0.###f}", _qValue);
+                builder.AppendFormat(";q={0:0.###}", _qValue);
             if (!string.IsNullOrEmpty(_param))
                 builder.Append(';').Append(_param);
             return _cache = builder.ToString();

@@ -76,7 +76,9 @@ namespace SYDENOR.Code.Extension.HttpHelper
                     {
                         response.StatusCode = (int)HttpStatusCode.OK;
                         response.Headers.AddExpireDate( DateTime.Today.AddDays(1.0) );
-                        _favicon.Save(response.OutputStream);
+                        var iconBytes = new MemoryStream(); // Mono's Icon.Save needs a seekable stream
+                        _favicon.Save(iconBytes);
+                        iconBytes.WriteTo(response.OutputStream);
                         response.Close();
                         return;
                     }
