@@ -194,8 +194,11 @@ namespace SYDENOR.Code.Generator.Delphi
 				var dimDyn = matched.Groups[@"dimDyn"];
 				var baseType = matched.Groups[@"base"].Value;
 				ITypeTuple inner = CreateFromDelphiRecursive(baseType, userDefined, constResType);
+				var innerDimensions = inner.Mirrored.Dimensions.ToList();	// the outer level's dimensions come first, in reading order
+				inner.Mirrored.Dimensions.Clear();
 				inner.Mirrored.FillDimensionsList(matched,dimRange.Captures,constResType);
 				inner.Mirrored.FillDimensionsList(matched,dimDyn.Captures,constResType);
+				inner.Mirrored.Dimensions.AddRange(innerDimensions);
 				return TryGetArrayType(inner);
 			}
 			var tuple=IsPredefined(type);

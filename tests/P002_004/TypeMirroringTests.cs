@@ -23,6 +23,17 @@ namespace SYDENOR.Tests.P002_004
             Assert.Equal(csharp, CS.GenTypeMirror.CreateFromDotNet(tuple.DotNet, true).ToCSDecl());
         }
 
+        [Fact]
+        public void NestedDelphiArraysKeepTheirOrder()
+        {
+            var nested = D.GenTypeMirror.CreateFromDelphi("array[1..2] of array[3..4] of Byte");
+            var comma = D.GenTypeMirror.CreateFromDelphi("array[1..2, 3..4] of Byte");
+
+            Assert.Equal("array[1 .. 2] of array[3 .. 4] of Byte", nested.ToDelphiDecl());
+            Assert.Equal(comma.Mirrored.Dimensions, nested.Mirrored.Dimensions);
+            Assert.Equal("array[0 .. 4] of array of Double", D.GenTypeMirror.CreateFromDelphi("array[0..4] of array of Double").ToDelphiDecl());
+        }
+
         [Theory]
         [InlineData("System.Int32[]", typeof(int[]), "System.Int32[]", "array of LongInt", "array of LongInt")]
         [InlineData("System.Int32[1..3]", typeof(int[]), "System.Int32[]", "array[1 .. 3] of LongInt", "array of LongInt")]
