@@ -54,6 +54,35 @@ namespace SYDENOR.Tests.P006_007
         }
     }
 
+    [RPCExport]
+    public interface ICalc
+    {
+        [RPCMethod(CalcComponent.AddMethod)]
+        void Add(int a, int b);
+    }
+
+    /// <summary>Server or client of <see cref="ICalc" />, as the generated Receiver and Sender are: the unpacker hands on</summary>
+    public class CalcComponent : EchoComponent
+    {
+        public const string AddMethod = "5A1D2C3B-4E5F-4A6B-8C7D-9E0F1A2B3C4D";
+        public Action<CalcComponent, Guid[], JArray> OnAdd;
+
+        public CalcComponent(Guid typeID)
+            : base(typeID)
+        {}
+
+        protected override Type GetInterfaceType()
+        {
+            return typeof (ICalc);
+        }
+
+        // ReSharper disable once InconsistentNaming
+        public void unpack_5a1d2c3b_4e5f_4a6b_8c7d_9e0f1a2b3c4d(Guid[] guids, JArray parameters)
+        {
+            OnAdd(this, guids, parameters);
+        }
+    }
+
     [Collection("P006_007 registry and AppData")]
     public class RpcComponentTests : IDisposable
     {
@@ -103,6 +132,56 @@ namespace SYDENOR.Tests.P006_007
             Assert.Equal(new[] {sender.InstanceID}, RegistryDirectory.RunningInstances(ref _typeID));
             sender.Dispose();
             Assert.Empty(RegistryDirectory.RunningInstances(ref _typeID));
+        }
+
+        private CalcComponent NewCalc(Action<CalcComponent, Guid[], JArray> onAdd, bool register = true)
+        {
+            var component = new CalcComponent(_typeID) {OnAdd = onAdd};
+            component.BeginInit();
+            if (register)
+                component.EndInit();
+            return component;
+        }
+
+        private Guid[] AddGuids(EchoComponent client, EchoComponent server)
+        {
+            Guid[] guids = CallGuids(client, server);
+            guids[(byte) GuidIndex.MethodID] = new Guid(CalcComponent.AddMethod);
+            return guids;
+        }
+
+        [Fact]
+        public void ReplyReachesTheWaitingCaller()
+        {
+            var server = NewCalc((self, guids, p) => self.API.SendRPC(RPCMode.Result, "Add", guids, p[0].Value<int>() + p[1].Value<int>()));
+            var client = NewCalc((self, guids, p) => { if (self.SomeoneIsWaiting(guids)) self.RegisterWaitForMessage(guids).EndWait(p[0].Value<int>()); });
+            Guid[] call = AddGuids(client, server);
+
+            var wait = client.RegisterWaitForMessage(call);
+            client.API.SendRPC(RPCMode.Call, "Add", call, 2, 40);
+
+            Assert.True(wait.Signal.WaitOne(1000));
+            Assert.Equal(42, wait.ReturnItem);
+            client.Dispose();
+            server.Dispose();
+        }
+
+        [Fact]
+        public void InstanceLookedUpBeforeItRegisteredIsFoundOnceItHas()
+        {
+            var reached = new List<JArray>();
+            var server = NewCalc((self, guids, p) => reached.Add(p), false);
+            var client = NewCalc(null);
+            Guid[] call = AddGuids(client, server);
+
+            Assert.Throws<InvalidOperationException>(() => client.API.SendRPC(RPCMode.Call, "Add", call, 1, 2));
+            server.EndInit();
+            client.API.SendRPC(RPCMode.Call, "Add", call, 3, 4);
+
+            Assert.Equal("[3,4]", reached.Single().ToString(Newtonsoft.Json.Formatting.None));
+            server.Dispose();
+            Assert.Throws<InvalidOperationException>(() => client.API.SendRPC(RPCMode.Call, "Add", call, 5, 6));
+            client.Dispose();
         }
 
         [Fact]

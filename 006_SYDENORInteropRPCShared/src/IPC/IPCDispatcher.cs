@@ -61,8 +61,10 @@ namespace SYDENOR.Interop.RPC.Shared.IPC
         public void SendRPC(IMessage message, Guid[] guids)
         {
             VerifyGuids(guids);
-            Guid calleeTypeID = guids[(byte) GuidIndex.CalleeTypeID];
-            Guid calleeID = guids[(byte) GuidIndex.CalleeID];
+            // a reply goes back to the caller
+            bool isReply = message is Reply;
+            Guid calleeTypeID = guids.ThrowIfEmpty(isReply ? GuidIndex.CallerTypeID : GuidIndex.CalleeTypeID);
+            Guid calleeID = guids.ThrowIfEmpty(isReply ? GuidIndex.CallerID : GuidIndex.CalleeID);
             InstanceInfo info = RegistryDirectory.RunningInstance(ref calleeTypeID, ref calleeID);
             if (!info.IsRunning())
                 throw new InvalidOperationException(string.Format("Instance {0} is not running", calleeID));
@@ -79,7 +81,7 @@ namespace SYDENOR.Interop.RPC.Shared.IPC
             if (parser.Output == MessageParser.RPC.Invalid || parser.Guids == null)
                 throw new ArgumentException("Neither a request nor a reply: " + obj, "obj");
 
-            Guid calleeID = parser.Guids[(byte) GuidIndex.CalleeID];
+            Guid calleeID = parser.Guids[(byte) (parser.Output == MessageParser.RPC.Reply ? GuidIndex.CallerID : GuidIndex.CalleeID)];
             Guid methodID = parser.Guids[(byte) GuidIndex.MethodID];
             RPCHandler handler;
             if (!Handlers.TryGetValue(new InstanceMethodPair(ref calleeID, ref methodID), out handler))

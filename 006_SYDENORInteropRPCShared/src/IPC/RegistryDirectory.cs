@@ -133,6 +133,7 @@ namespace SYDENOR.Interop.RPC.Shared.IPC
                 AppDomainID = AppDomain.CurrentDomain.Id,
                 LanguageID = Code.Extension.ComputerLanguages.Language.CSharp
             }.Write(instanceKey);
+            Forget(instanceKey);
 
             return true;
         }
@@ -140,7 +141,15 @@ namespace SYDENOR.Interop.RPC.Shared.IPC
         public static bool Delete(RegistryKey typeKey, RegistryKey instanceKey)
         {
             typeKey.DeleteSubKeyTree(instanceKey.ShortName());
+            Forget(instanceKey);
             return true;
+        }
+
+        /// <summary>Drops the cached <see cref="InstanceInfo" /> of a (de)registered instance</summary>
+        private static void Forget(RegistryKey instanceKey)
+        {
+            InstanceInfo forgotten;
+            InstanceInfoCache.TryRemove(Guid.Parse(instanceKey.ShortName()), out forgotten);
         }
     }
 }
