@@ -10,6 +10,7 @@ using SYDENOR.Code.Generator.Base.Members;
 using SYDENOR.Code.Generator.Base.Methods;
 using SYDENOR.Code.Generator.Base.MirroringSupport;
 using SYDENOR.Code.Generator.Base.Modules;
+using SYDENOR.Code.Generator.Base.Records;
 using SYDENOR.Code.Generator.Delphi;
 using SYDENOR.Interop.RPC.Shared;
 
@@ -212,7 +213,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
 
             new BodyHelper(packer)
                 .Add(Emit("Result := SO"))
-                .Add(genProperties.Select(property => Emit(PackStatement(property.ReturnType, $"{ValueParameter}.{FieldPrefix}{property.Identifier}", "Result", $"'{property.Identifier}'"))));
+                .Add(genProperties.Select(property => Emit(PackStatement(property.ReturnType, $"{ValueParameter}.{FieldName(packerType, property.Identifier)}", "Result", $"'{property.Identifier}'"))));
             return packer;
         }
 
@@ -222,16 +223,41 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
             var unpacker = new GenSimpleMethod(typeName + FromJsonSuffix, unpackerType, GenMemberMode.Static, new ParameterTuple(SuperObjectType, JsonParameter));
             DeclareLoopVariables(unpacker, maxNumberOfArrayDimensions);
 
-            new BodyHelper(unpacker)
-                .Add(Emit("Result := {0}.Create", typeName))
-                .Add(genProperties.Select(property => Emit(UnpackStatement(property.ReturnType, $"Result.{FieldPrefix}{property.Identifier}", JsonParameter, $"'{property.Identifier}'"))));
+            var body = new BodyHelper(unpacker);
+            if (!IsUnitRecord(unpackerType))
+                body.Add(Emit("Result := {0}.Create", typeName));
+            body.Add(genProperties.Select(property => Emit(UnpackStatement(property.ReturnType, $"Result.{FieldName(unpackerType, property.Identifier)}", JsonParameter, $"'{property.Identifier}'"))));
             return unpacker;
         }
 
+        // a record with an alias is the record of its own unit, with its own field names; the others are the proxy classes
+        // CreateProxyClass makes, with their fields
+        private bool IsUnitRecord(ITypeTuple type)
+        {
+            return type.UserDefined is IRecordMirror && type.UserDefined[this.CurrentLanguage()] != null;
+        }
+
+        private string FieldName(ITypeTuple type, string identifier)
+        {
+            return (IsUnitRecord(type) ? string.Empty : FieldPrefix) + identifier;
+        }
+
+        // the fields of an inner record, which has no type name a function could take or return: they are packed in place
+        private IEnumerable<Tuple<string, ITypeTuple>> InnerFields(ITypeTuple type)
+        {
+            return ((IRecordMirror)type.UserDefined).Members.Select(member => TypeResolver.ResolveType(member));
+        }
+
         // one statement that writes source into container.X[key] (X after the JSON type), element by element for arrays
-        private static string PackStatement(ITypeTuple type, string source, string container, string key, int depth = 0)
+        private string PackStatement(ITypeTuple type, string source, string container, string key, int depth = 0)
         {
             var serializable = new SerializableType(type);
+            if (depth >= ExplicitDimensions(serializable) && serializable.Kind == SerializableKind.InnerRecord)
+            {
+                var record = $"{container}.O[{key}]";
+                return $"begin {record} := SO; " + string.Join("; ", InnerFields(type).Select(field =>
+                    PackStatement(field.Item2, $"{source}.{field.Item1}", record, $"'{field.Item1}'"))) + "; end";
+            }
             if (depth >= ExplicitDimensions(serializable))
             {
                 var json = SerializableType.DetermineJsonType(serializable.Kind, 0);
@@ -245,9 +271,14 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
         }
 
         // one statement that reads container.X[key] into target, element by element for arrays
-        private static string UnpackStatement(ITypeTuple type, string target, string container, string key, int depth = 0)
+        private string UnpackStatement(ITypeTuple type, string target, string container, string key, int depth = 0)
         {
             var serializable = new SerializableType(type);
+            if (depth >= ExplicitDimensions(serializable) && serializable.Kind == SerializableKind.InnerRecord)
+            {
+                return "begin " + string.Join("; ", InnerFields(type).Select(field =>
+                    UnpackStatement(field.Item2, $"{target}.{field.Item1}", $"{container}.O[{key}]", $"'{field.Item1}'"))) + "; end";
+            }
             if (depth >= ExplicitDimensions(serializable))
             {
                 var json = SerializableType.DetermineJsonType(serializable.Kind, 0);
@@ -272,7 +303,6 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
                 case SerializableKind.DateTime:
                     return $"DateTimeToStr({source})";
                 case SerializableKind.Record:
-                case SerializableKind.InnerRecord:
                     return $"{ElementTypeName(type)}{ToJsonSuffix}({source})";
                 case SerializableKind.PersistentClass:
                     return $"{source}.ToJson";
@@ -292,7 +322,6 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
                 case SerializableKind.Char:
                     return $"{read}[1]";
                 case SerializableKind.Record:
-                case SerializableKind.InnerRecord:
                     return $"{ElementTypeName(type)}{FromJsonSuffix}({read})";
                 case SerializableKind.PersistentClass:
                     return $"{ElementTypeName(type)}.FromJson({read})";

@@ -574,7 +574,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
                 var parameters = match.Groups[2].Value;
                 var modifiers = EnumEx.GetDistinctEnumMembers<ParameterModifier>();
                 var modifierRegEx =
-                    string.Join(" | ", modifiers.Select(pModifier => pModifier.ToString().ToLowerInvariant()));
+                    string.Join("|", modifiers.Select(pModifier => pModifier.ToString().ToLowerInvariant()));
                 var regEx = new Regex(string.Format(@"({0})\s+", modifierRegEx));
                 var parametersCSIfied = regEx.Replace(parameters, match1 =>
                 {
