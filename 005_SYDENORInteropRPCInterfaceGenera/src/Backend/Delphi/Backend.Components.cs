@@ -252,14 +252,14 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
         private string PackStatement(ITypeTuple type, string source, string container, string key, int depth = 0)
         {
             var serializable = new SerializableType(type);
-            if (depth >= ExplicitDimensions(serializable) && serializable.Kind == SerializableKind.InnerRecord)
-            {
-                var record = $"{container}.O[{key}]";
-                return $"begin {record} := SO; " + string.Join("; ", InnerFields(type).Select(field =>
-                    PackStatement(field.Item2, $"{source}.{field.Item1}", record, $"'{field.Item1}'"))) + "; end";
-            }
             if (depth >= ExplicitDimensions(serializable))
             {
+                if (serializable.Kind == SerializableKind.InnerRecord)
+                {
+                    var record = $"{container}.O[{key}]";
+                    return $"begin {record} := SO; " + string.Join("; ", InnerFields(type).Select(field =>
+                        PackStatement(field.Item2, $"{source}.{field.Item1}", record, $"'{field.Item1}'"))) + "; end";
+                }
                 var json = SerializableType.DetermineJsonType(serializable.Kind, 0);
                 return $"{container}.{Accessor(json)}[{key}] := {PackValue(serializable, type, source)}";
             }
@@ -274,13 +274,11 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
         private string UnpackStatement(ITypeTuple type, string target, string container, string key, int depth = 0)
         {
             var serializable = new SerializableType(type);
-            if (depth >= ExplicitDimensions(serializable) && serializable.Kind == SerializableKind.InnerRecord)
-            {
-                return "begin " + string.Join("; ", InnerFields(type).Select(field =>
-                    UnpackStatement(field.Item2, $"{target}.{field.Item1}", $"{container}.O[{key}]", $"'{field.Item1}'"))) + "; end";
-            }
             if (depth >= ExplicitDimensions(serializable))
             {
+                if (serializable.Kind == SerializableKind.InnerRecord)
+                    return "begin " + string.Join("; ", InnerFields(type).Select(field =>
+                        UnpackStatement(field.Item2, $"{target}.{field.Item1}", $"{container}.O[{key}]", $"'{field.Item1}'"))) + "; end";
                 var json = SerializableType.DetermineJsonType(serializable.Kind, 0);
                 return $"{target} := {UnpackValue(serializable, type, $"{container}.{Accessor(json)}[{key}]")}";
             }
