@@ -34,6 +34,7 @@ type
     Delivery: record
       Days: Integer;
       Express: Boolean;
+      Slots: array[1..2, 1..3] of Integer;
     end;
   end;
 
@@ -92,8 +93,10 @@ end.
         {
             var types = Units.Value["Shop_Types.pas"];
 
-            Assert.Contains("begin Result.O['Delivery'] := SO; Result.O['Delivery'].I['Days'] := value.Delivery.Days; Result.O['Delivery'].B['Express'] := value.Delivery.Express; end;", types);
-            Assert.Contains("begin Result.Delivery.Days := json.O['Delivery'].I['Days']; Result.Delivery.Express := json.O['Delivery'].B['Express']; end;", types);
+            Assert.Contains("begin Result.O['Delivery'] := SO; Result.O['Delivery'].I['Days'] := value.Delivery.Days; Result.O['Delivery'].B['Express'] := value.Delivery.Express; begin Result.O['Delivery'].O['Slots'] := SA([]); for i0 := 0 to Length(value.Delivery.Slots) - 1 do", types);
+            Assert.Contains("begin Result.Delivery.Days := json.O['Delivery'].I['Days']; Result.Delivery.Express := json.O['Delivery'].B['Express']; for i0 := 0 to json.O['Delivery'].O['Slots'].AsArray.Length - 1 do for i1 :=", types);
+            Assert.Matches(@"function TOrderToJSON\( value : TOrder\) : ISuperObject;\s*var\s*i0 : Integer;\s*i1 : Integer;", types);
+            Assert.Matches(@"function TOrderFromJSON\( json : ISuperObject\) : TOrder;\s*var\s*i0 : Integer;\s*i1 : Integer;", types);
         }
 
         [Fact]

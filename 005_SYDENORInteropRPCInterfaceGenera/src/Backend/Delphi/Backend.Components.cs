@@ -210,6 +210,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
         {
             var packer = new GenSimpleMethod(ElementTypeName(packerType) + ToJsonSuffix, SuperObjectType, GenMemberMode.Static, new ParameterTuple(packerType, ValueParameter));
             DeclareLoopVariables(packer, maxNumberOfArrayDimensions);
+            DeclareLoopVariables(packer, InnerLoopVariables(genProperties.Select(property => property.ReturnType)));
 
             new BodyHelper(packer)
                 .Add(Emit("Result := SO"))
@@ -222,6 +223,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
             var typeName = ElementTypeName(unpackerType);
             var unpacker = new GenSimpleMethod(typeName + FromJsonSuffix, unpackerType, GenMemberMode.Static, new ParameterTuple(SuperObjectType, JsonParameter));
             DeclareLoopVariables(unpacker, maxNumberOfArrayDimensions);
+            DeclareLoopVariables(unpacker, InnerLoopVariables(genProperties.Select(property => property.ReturnType)));
 
             var body = new BodyHelper(unpacker);
             if (!IsUnitRecord(unpackerType))
@@ -246,6 +248,14 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
         private IEnumerable<Tuple<string, ITypeTuple>> InnerFields(ITypeTuple type)
         {
             return ((IRecordMirror)type.UserDefined).Members.Select(member => TypeResolver.ResolveType(member));
+        }
+
+        // the loop variables that the array fields of inner records (packed in place) use
+        private int InnerLoopVariables(IEnumerable<ITypeTuple> types)
+        {
+            return types.Where(type => new SerializableType(type).Kind == SerializableKind.InnerRecord).SelectMany(InnerFields)
+                .Select(field => Math.Max(field.Item2.Mirrored.Dimensions.Count, InnerLoopVariables(new[] { field.Item2 })))
+                .DefaultIfEmpty(0).Max();
         }
 
         // one statement that writes source into container.X[key] (X after the JSON type), element by element for arrays
