@@ -60,7 +60,7 @@ namespace SYDENOR.Interop.RPC.Shared
 
         ~RPCComponentSupport()
         {
-            Dispose(true);
+            Dispose(false);
         }
 
         #endregion
@@ -139,7 +139,7 @@ namespace SYDENOR.Interop.RPC.Shared
 
             try
             {
-                if (APIInstance != null)
+                if (isDisposing && APIInstance != null)
                     APIInstance.Dispose();
             }
             catch (Exception exception)
@@ -149,6 +149,7 @@ namespace SYDENOR.Interop.RPC.Shared
                     log.Log(this, exception);
             }
             APIInstance = null;
+            base.Dispose(isDisposing);
         }
 
         #endregion

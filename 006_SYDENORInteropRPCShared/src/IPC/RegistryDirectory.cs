@@ -26,7 +26,8 @@ namespace SYDENOR.Interop.RPC.Shared.IPC
 
         private static RegistryKey RootDirectory()
         {
-            return Registry.CurrentUser.OpenSubKey(SoftwareKey, true).ThrowIfNull().CreateSubKey(LocalJSONRPC);
+            using (RegistryKey software = Registry.CurrentUser.OpenSubKey(SoftwareKey, true).ThrowIfNull())
+                return software.CreateSubKey(LocalJSONRPC);
         }
 
         public static TOperateReturn Operate<TOperateReturn>(ref Guid typeID, ref Guid instanceID,
