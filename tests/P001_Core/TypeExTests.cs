@@ -10,6 +10,10 @@ namespace SYDENOR.Tests.P001_Core
         string Greet();
     }
 
+    public interface IPoliteGreeter : IGreeter
+    {
+    }
+
     public class Greeter : IGreeter
     {
         public string Greet() { return "hello"; }
@@ -55,6 +59,13 @@ namespace SYDENOR.Tests.P001_Core
                     AppDomain.Unload(domain);
                 File.Delete(config);
             }
+        }
+
+        [Fact]
+        public void DefaultImplementationMayBeTypedAsABaseInterface()
+        {
+            Assert.Null(typeof(IPoliteGreeter).GetDefaultImplementation<IGreeter>());
+            Assert.Throws<ArgumentException>(() => typeof(IGreeter).GetDefaultImplementation<IPoliteGreeter>());
         }
     }
 }

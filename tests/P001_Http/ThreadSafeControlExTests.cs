@@ -37,6 +37,16 @@ namespace SYDENOR.Tests.P001_Http
             }
         }
 
+        [Fact]
+        public void SetsAPropertyDeclaredOnTheControlsOwnType()
+        {
+            using (var label = new Label { UseMnemonic = true })
+            {
+                label.SetPropertyThreadSafe(() => label.UseMnemonic, false);
+                Assert.False(label.UseMnemonic);
+            }
+        }
+
         [Theory]
         [InlineData("", null, null, null)]                                          // no tag
         [InlineData("", "only a description", null, null)]                         // neither dash nor text

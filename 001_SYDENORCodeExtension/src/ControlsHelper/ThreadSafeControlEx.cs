@@ -22,7 +22,7 @@ namespace SYDENOR.Code.Extension.ControlsHelper
         {
             //get the full property name:
             var propertyInfo = ((System.Linq.Expressions.MemberExpression)property.Body).Member as PropertyInfo;
-            if ( propertyInfo == null || !@this.GetType().IsSubclassOf(propertyInfo.ReflectedType) || @this.GetType().GetProperty(propertyInfo.Name, propertyInfo.PropertyType) == null )
+            if ( propertyInfo == null || !propertyInfo.ReflectedType.IsAssignableFrom(@this.GetType()) || @this.GetType().GetProperty(propertyInfo.Name, propertyInfo.PropertyType) == null )
                 throw new ArgumentException("The lambda expression 'property' must reference a valid property on this Control.");
             
             if ( @this.InvokeRequired )

@@ -44,7 +44,7 @@ namespace SYDENOR.Code.Extension.TypeHelper
             if ( !@this.IsInterface )
                 throw new ArgumentException(string.Format("{0} does not represent an interface", @this), nameof(@this));
 
-            if ( !typeof(TIfaceType).IsEqualOrSubclassOf(@this) )
+            if ( !@this.CanBeTreatedAsType(typeof(TIfaceType)) )
                 throw new ArgumentException(string.Format("{0} cannot be assigned from {1}", typeof(TIfaceType), @this));
             
             string key = string.Format("defaultImplementation:{0}", @this.FullName);
