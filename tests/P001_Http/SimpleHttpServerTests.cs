@@ -18,18 +18,18 @@ namespace SYDENOR.Tests.P001_Http
         }
 
         // Basic authentication: Mono's listener marks only authenticated requests as such (Windows auth is not there).
-        private static SimpleHttpServer StartServer(StartPageHandler startPage)
+        private static SimpleHttpServer StartServer(StartPageHandler startPage, IPAddress address = null)
         {
             var server = new SimpleHttpServer(SystemIcons.Application, AuthenticationSchemes.Basic,
-                new EndpointReservation(IPAddress.Loopback, new Port(IpTransportProtocol.Tcp, 41000), 1u, false, null));
+                new EndpointReservation(address ?? IPAddress.Loopback, new Port(IpTransportProtocol.Tcp, 41000), 1u, false, null));
             server.StartAsync(startPage, (s, e) => new Page("<p>failed: " + e.Message + "</p>"));
             return server;
         }
 
-        private static HttpWebResponse Get(SimpleHttpServer server, string path, string accept)
+        private static HttpWebResponse Get(SimpleHttpServer server, string path, string accept, string host = null)
         {
             ProtocolEndpoint endpoint = server.Endpoints[0];
-            var request = (HttpWebRequest)WebRequest.Create(string.Format("http://{0}:{1}{2}", endpoint.Address, endpoint.Port.Number, path));
+            var request = (HttpWebRequest)WebRequest.Create(string.Format("http://{0}:{1}{2}", host ?? endpoint.Address.ToString(), endpoint.Port.Number, path));
             request.Accept = accept;
             request.Timeout = 10000;
             request.KeepAlive = false; // the server leaves page responses open
@@ -80,6 +80,26 @@ namespace SYDENOR.Tests.P001_Http
         {
             SimpleHttpServer server = StartServer(s => new Page("start"));
             using (HttpWebResponse page = Get(server, "/", "image/webp, application/json;q=0.5, text/html"))
+                Assert.Equal("start", Body(page));
+        }
+
+        [Fact]
+        public void OtherRequestsAreAnsweredNotFound()
+        {
+            SimpleHttpServer server = StartServer(s => new Page("start"));
+            using (HttpWebResponse missing = Get(server, "/missing", "text/html"))
+                Assert.Equal(HttpStatusCode.NotFound, missing.StatusCode);
+            using (HttpWebResponse json = Get(server, "/", "application/json"))
+                Assert.Equal(HttpStatusCode.NotFound, json.StatusCode);
+        }
+
+        [Theory]
+        [InlineData("localhost")]
+        [InlineData("127.0.0.1")]
+        public void ServerOnAnyAddressAnswersEveryHostName(string host)
+        {
+            SimpleHttpServer server = StartServer(s => new Page("start"), IPAddress.Any);
+            using (HttpWebResponse page = Get(server, "/", "text/html", host))
                 Assert.Equal("start", Body(page));
         }
 

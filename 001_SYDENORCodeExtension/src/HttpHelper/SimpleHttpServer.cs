@@ -64,9 +64,9 @@ namespace SYDENOR.Code.Extension.HttpHelper
             
                 var listener = (HttpListener)asyncResult.AsyncState;
                 
-                HttpListenerContext context = listener.EndGetContext(asyncResult);
+                BeginHttpContext(listener); // the next receive starts even if this context fails
                 
-                BeginHttpContext(listener);
+                HttpListenerContext context = listener.EndGetContext(asyncResult);
                 
                 HttpListenerRequest request = context.Request;
                 HttpListenerResponse response = context.Response;
@@ -96,6 +96,9 @@ namespace SYDENOR.Code.Extension.HttpHelper
                             response.WriteUtf8Text(content, (int)HttpStatusCode.OK, null);
                             return;
                         }
+
+                        response.StatusCode = (int)HttpStatusCode.NotFound;
+                        response.Close();
                     }
                     catch ( Exception e )
                     {
@@ -111,6 +114,7 @@ namespace SYDENOR.Code.Extension.HttpHelper
                 else
                 {
                     response.StatusCode = (int)HttpStatusCode.Unauthorized;
+                    response.Close();
                 }
             }
             catch (Exception)
@@ -133,6 +137,6 @@ namespace SYDENOR.Code.Extension.HttpHelper
         }
 
         [Pure]
-        public IEnumerable<string> Prefixes(IEnumerable<ProtocolEndpoint> reservedEndpoints) { return reservedEndpoints.Select(reserved => string.Format("http://{0}:{1:d}/", reserved.Address, (ushort)reserved.Port)); }
+        public IEnumerable<string> Prefixes(IEnumerable<ProtocolEndpoint> reservedEndpoints) { return reservedEndpoints.Select(reserved => string.Format("http://{0}:{1:d}/", IPAddress.Any.Equals(reserved.Address) ? "+" : reserved.Address.ToString(), (ushort)reserved.Port)); }
     }
 }
