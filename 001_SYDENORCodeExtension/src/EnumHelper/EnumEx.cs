@@ -46,11 +46,11 @@ namespace SYDENOR.Code.Extension.EnumHelper
             switch (underlyingEnumType)
             {
                 case TypeCode.Int16:
-                    if (@this > short.MaxValue)
+                    if (@this > short.MaxValue || @this < short.MinValue)
                         return null;
                     return (TOut) Enum.ToObject(type, (short) @this);
                 case TypeCode.Int32:
-                    if (@this > int.MaxValue)
+                    if (@this > int.MaxValue || @this < int.MinValue)
                         return null;
                     return (TOut) Enum.ToObject(type, (int) @this);
                 case TypeCode.Int64:

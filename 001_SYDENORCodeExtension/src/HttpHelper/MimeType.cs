@@ -92,7 +92,7 @@ namespace SYDENOR.Code.Extension.HttpHelper
 
         public override bool Equals(object obj)
         {
-            return ToString().Equals(obj.ToString());
+            return obj != null && ToString().Equals(obj.ToString());
         }
 
         public override int GetHashCode()

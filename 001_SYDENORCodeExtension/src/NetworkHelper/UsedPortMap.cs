@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,7 +17,7 @@ namespace SYDENOR.Code.Extension.NetworkHelper
         public bool TryFindFreePort(EndpointReservation reservation, out Port port)
         {
             uint count = reservation.Count > 0 ? reservation.Count : 1u;
-            uint last = reservation.Exclusive ? reservation.Port.Number : ushort.MaxValue - count + 1;
+            long last = Math.Min(reservation.Exclusive ? reservation.Port.Number : ushort.MaxValue, ushort.MaxValue + 1L - count);
             for (uint first = reservation.Port.Number; first <= last; first++)
                 if (Enumerable.Range((int)first, (int)count).All(n => !IsUsed(new Port(reservation.Port.Protocol, (ushort)n))))
                 {
