@@ -90,5 +90,21 @@ end.
             var move = methods["Move"].Parameters;
             Assert.Equal(new[] { "Point", "Color" }, move.Select(parameter => parameter.UserDefined.Name));
         }
+
+        [Theory]
+        [InlineData("P2.Types.def", "type\n  {}\n  TPoint = record\n    X: Integer;\n  end;\n", "- X: System.Int32")]         // empty comment closes on its line
+        [InlineData("P2.Types.def", "type\n  TShape = record\n    case Kind: Integer of\n      0: (Radius: Double);\n  end;\n", "case type: Integer,Kind")] // named case selector
+        [InlineData("P2.ICalc.def", "type\n  ICalc = interface\n    function Add(A: Integer; B: Integer): Integer;\n  end;\n", "   return: System.Int32")]             // blank after the colon
+        public void P2_FrontEnd_ConvertsDeclaration(string file, string body, string expected)
+        {
+            var definitions = P005Support.UseNewProfile();
+            var delphi = definitions.CreateSubdirectory("Delphi");
+            File.WriteAllText(Path.Combine(delphi.FullName, file), "unit P2;\n\ninterface\n\n" + body + "\nimplementation\n\nend.\n");
+
+            Program.RunFrontEnd(definitions);
+
+            var yaml = File.ReadAllText(Path.Combine(definitions.FullName, Path.GetFileNameWithoutExtension(file) + ".g.yml"));
+            Assert.Contains(expected, yaml);
+        }
     }
 }

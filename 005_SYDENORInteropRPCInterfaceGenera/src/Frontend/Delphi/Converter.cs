@@ -48,7 +48,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
 
         private static readonly Regex DelphiProcedure = new Regex(@"procedure (\w+)\(([^)]+)\);");
 
-        private static readonly Regex DelphiFunction = new Regex(@"function (\w+)\(([^)]+)\):(\w+);");
+        private static readonly Regex DelphiFunction = new Regex(@"function (\w+)\(([^)]+)\)\s*:\s*(\w+);");
 
         private static readonly Regex RecordMemberDecl = new Regex(@"([^:]+):([^;]+);?");
 
@@ -65,7 +65,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
                 | (_Unknown)
                 ", RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
 
-        private static readonly Regex TaggedUnionField = new Regex(@"case ( (?<Name>[^:]) :)? (?<Type>[_A-Za-z]+)of", RegexOptions.IgnorePatternWhitespace);
+        private static readonly Regex TaggedUnionField = new Regex(@"^case ( (?<Name>[^:]+) :)? (?<Type>[_A-Za-z]+)of$", RegexOptions.IgnorePatternWhitespace);
 
 
         private readonly static Language CurrentLanguage = GetCurrentLanguage<Converter>();
@@ -334,7 +334,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
                 return;
 
             Match match;
-            if (RecordMemberDecl.TryMatch(compressed, out match))
+            if (!TaggedUnionField.IsMatch(compressed) && RecordMemberDecl.TryMatch(compressed, out match))
             {
                 string fieldID = match.Groups[1].Value.FirstToUpper();
                 var fieldType = match.Groups[2].Value;

@@ -22,7 +22,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
                     new[]
                     {
                         new[] {@"\s", ""},
-                        new[] {@"\{[^\}]+\}", ""},
+                        new[] {@"\{[^\}]*\}", ""},
                         new[] {@"([^//]*)(//.*)?", "$1"}
                     }).ToString();
         }
