@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser;
 using SYDENOR.Interop.RPC.InterfaceGenerator.Licensing;
 using Xunit;
@@ -24,6 +25,22 @@ namespace SYDENOR.Tests.P005_Front
             var refused = Record.Exception(() => Parser.ParseFile(file, license));
 
             Assert.IsType(expected, refused);
+        }
+
+        [Theory]
+        [InlineData(" import-from:\n  - System\n", "System.Collections.Generic.List of System.Int32", typeof(System.Collections.Generic.List<int>))] // collection of base type
+        [InlineData("", "int", typeof(int))]                                                          // no generic import
+        [InlineData(" import-from:\n  - System\n define-typealias:\n  - Count: System.Int32\n", "Count?", typeof(int), "Count")] // nullable alias
+        public void Parser_ResolvesReturnType(string head, string type, Type expected, string alias = null)
+        {
+            var file = new FileInfo(Path.Combine(P005Support.UseNewProfile().FullName, "Ok.IThing.g.yml"));
+            File.WriteAllText(file.FullName, "%YAML 1.2\n---\nOk.IThing:\n guid: 0123456789abcdef0123456789abcdef\n" + head + " define-method:\n  Run:\n   return: " + type + "\n");
+
+            var parser = Parser.ParseFile(file, P005Support.StandardLicense());
+
+            var returned = parser.IfaceMethodTable.Single().Value.Single().ReturnType;
+            Assert.Equal(expected, returned.DotNet);
+            Assert.Equal(alias, returned.Mirrored.FromAlias?.Item1);
         }
     }
 }

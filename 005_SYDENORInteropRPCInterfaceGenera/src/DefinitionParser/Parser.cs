@@ -314,7 +314,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
                             into a
                             select new {a, cleanedRight = ReplaceArrayBounds(a.right)}
                             into a
-                            where a.a.a.left == origTypeName ||
+                            where a.a.a.left == reducedNullable ||
                                   a.a.right == reducedNullable ||
                                   a.cleanedRight == reducedNullable
                             select new NameTypePair(a.a.a.left, a.cleanedRight);
@@ -387,7 +387,8 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
                 return fromSelf;
             }
             // look only in imported modules which are from the same namespace (assume: generic import happened)
-            return _genericImports[Name.FullyQualified]
+            List<string> genericImports;
+            return (_genericImports.TryGetValue(Name.FullyQualified, out genericImports) ? genericImports : Enumerable.Empty<string>())
                         .Select(genericImport => new {genericImport, resolved = TryResolveDotNet(genericImport, typeName, mirror)})
                         .Where(a => a.resolved != null)
                         .Select(a => a.resolved)
@@ -396,7 +397,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
 
         [DebuggerStepThrough]
         private static string ReplaceArrayBounds(string typeName) {
-            return typeName.Replace(" ", "").Replace("[*", "[0");
+            return Regex.Replace(typeName.Trim(), @"\s*([^\w\s])\s*", "$1").Replace("[*", "[0"); // keeps the blanks between words, as in "List of Int32"
         }
 
         private ITypeTuple TryResolveDotNet(string @namespace, string typeName, string mirror) {
