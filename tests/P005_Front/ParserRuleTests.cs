@@ -42,5 +42,22 @@ namespace SYDENOR.Tests.P005_Front
             Assert.Equal(expected, returned.DotNet);
             Assert.Equal(alias, returned.Mirrored.FromAlias?.Item1);
         }
+
+        [Fact]
+        public void Parser_ReadsFilesThatImportEachOther_AndFilesOpenElsewhere()
+        {
+            var definitions = P005Support.UseNewProfile();
+            foreach (var pair in new[] { new[] { "A.IOne", "B.ITwo" }, new[] { "B.ITwo", "A.IOne" } })
+                File.WriteAllText(Path.Combine(definitions.FullName, pair[0] + ".g.yml"), "%YAML 1.2\n---\n" + pair[0] + ":\n guid: 0123456789abcdef0123456789abcdef\n import-from:\n  - " + pair[1]
+                    + "\n define-record:\n  Rec" + pair[0][0] + ":\n   - X: System.Int32\n define-method:\n  Run:\n   in:\n    - R: Rec" + pair[1][0] + "\n");
+            var file = new FileInfo(Path.Combine(definitions.FullName, "A.IOne.g.yml"));
+
+            using (new FileStream(file.FullName, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                var parser = Parser.ParseFile(file, P005Support.StandardLicense());
+
+                Assert.Equal("RecB", parser.IfaceMethodTable.Single().Value.Single().Parameters.Single().UserDefined.Name);
+            }
+        }
     }
 }

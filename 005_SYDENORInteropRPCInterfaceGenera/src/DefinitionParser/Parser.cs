@@ -94,7 +94,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
             }
         }
 
-        private Parser(FileInfo inputFile, LicenseBase license) {
+        private Parser(FileInfo inputFile, LicenseBase license, string cacheKey) {
             _dynamicCallableMethodTable = 
                 new DynamicCallableMethodTable<Parser, DynamicCallHandler>(
                     this,
@@ -117,6 +117,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
                 return true;
             };
 
+            MemoryCache.Default.Add(cacheKey, this, new CacheItemPolicy()); // cached before it parses: definition files importing each other get this one, not a new parser
             IsParsedSucessfully = ReadYamlFile(thisFile, parseComplex);
         }
 
@@ -170,7 +171,11 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
             string key = "parser:file:" + absoluteDefFileDir.FullName + "#" + definitionFile.Name;
             IParser cachedDefModel = cache.Get(key, null) as IParser;
             if (cachedDefModel == null) {
-                cachedDefModel = new Parser(definitionFile, license);
+                try {
+                    cachedDefModel = new Parser(definitionFile, license, key);
+                } finally {
+                    cache.Remove(key); // the entry the parser made of itself while parsing
+                }
                 ProgramState.Logger.Log(cachedDefModel, "Start parsing: {0}", definitionFile);
                 var changeMonitors = new HostFileChangeMonitor(new[] {absoluteDefFileDir.FullName, definitionFile.FullName});
                 cache.Add(key, cachedDefModel, new CacheItemPolicy { ChangeMonitors = { changeMonitors } });
@@ -476,7 +481,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
             var key = "file:" + file.FullName;
             content = cache[key] as string;
             if (content == null) { // not cached
-                var fs = new FileStream(file.FullName, FileMode.Open);
+                var fs = new FileStream(file.FullName, FileMode.Open, FileAccess.Read);
                 using (StreamReader sr = new StreamReader(fs, Encoding.UTF8)) {
                     content = sr.ReadToEnd();
                     var policy = new CacheItemPolicy {SlidingExpiration = TimeSpan.FromMinutes(2)};
