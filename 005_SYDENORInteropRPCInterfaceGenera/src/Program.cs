@@ -22,7 +22,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator
 {
     public static class Program
     {
-        public static readonly Regex YamlExtensionPattern = new Regex(@"ya?ml", RegexOptions.Compiled);
+        public static readonly Regex YamlExtensionPattern = new Regex(@"\.ya?ml$", RegexOptions.Compiled);
 
         private static void Main()
         {
