@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using SYDENOR.Code.Extension.ComputerLanguages;
+using SYDENOR.Code.Generator.Base.Members;
 using SYDENOR.Code.Generator.Base.Methods;
 using SYDENOR.Code.Generator.Delphi;
+using SYDENOR.Interop.RPC.InterfaceGenerator.Backend;
 using SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi;
 using Xunit;
 
@@ -45,6 +47,26 @@ namespace SYDENOR.Tests.P005_Back
             var loop = "for i0 := 0 to json.O['Items'].AsArray.Length - 1 do Result.FItems[Low(Result.FItems) + i0] := json.O['Items'].AsArray." + accessor + "[i0]";
             Assert.Contains(dynamic ? "begin SetLength(Result.FItems, json.O['Items'].AsArray.Length); " + loop + "; end;" : loop + ";", unpacker);
             Assert.Equal(dynamic, unpacker.Contains("SetLength"));
+        }
+
+        [Fact]
+        public void PlainCodeWithBraces_IsWrittenAsItIs()
+        {
+            var method = new GenSimpleMethod("Run", GenTypeMirror.Void, GenMemberMode.Public);
+            _ = new BodyHelper(method) + "{ done }";
+
+            Assert.Contains("{ done }", Render(method));
+            Assert.Equal("Log{( x)", CallProbe.Of("Log{"));
+        }
+
+        private sealed class CallProbe : Backend
+        {
+            private CallProbe() : base(Language.Delphi) { }
+
+            public static string Of(string methodName)
+            {
+                return Call(methodName, "x").ToString();
+            }
         }
 
         private static string Render(IGenMethod method)

@@ -51,12 +51,12 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend {
 
 
         protected static IGenMultiLine Dot(params object[] args) {
-            return Emit(string.Join(".", args));
+            return new GenAnonBody(string.Join(".", args));
         }
 
         protected static IGenMultiLine Op(string op, params IGenMultiLine[] operants) {
 
-            return Emit(
+            return new GenAnonBody(
                 operants.Select(pOperant => pOperant.ToString())
                 .Join(op.Quote(" ", " ", true))
                 );
@@ -95,7 +95,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend {
             }
             result += ")";
 
-            return Emit(result);
+            return new GenAnonBody(result);
         }
 
 
@@ -170,7 +170,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend {
         public abstract string ArrayAccessRValue(string array, int index);
 
         protected IGenMultiLine Cast(ITypeTuple type, IGenMultiLine arg) {
-            return Emit(Cast(type, arg.ToString()));
+            return new GenAnonBody(Cast(type, arg.ToString()));
         }
 
         public abstract string Cast(ITypeTuple type, string arg);

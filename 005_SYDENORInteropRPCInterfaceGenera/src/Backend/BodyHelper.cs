@@ -49,7 +49,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend
 
         public static BodyHelper operator +(BodyHelper @this, string @string)
         {
-            return @this.Add(@string);
+            return @this + new GenAnonBody(new[] { @string });
         }
 
         public static BodyHelper operator +(BodyHelper @this, IGenMultiLine obj)
