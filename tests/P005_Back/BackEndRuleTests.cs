@@ -50,6 +50,18 @@ namespace SYDENOR.Tests.P005_Back
         }
 
         [Fact]
+        public void ArrayAliases_AllAreDeclared_TheGuidArrayOfGuidClassExIsNot()
+        {
+            const string iface = "%YAML 1.2\n---\nMark.IMark:\n guid: " + BackEnd.IfaceGuid + "\n sender-guid: " + BackEnd.SenderGuid +
+                "\n import-from:\n  - System\n define-method:\n  Mark:\n   guid: " + BackEnd.IntAddGuid + "\n   in:\n    - g: System.Guid[]\n    - n: System.Int32[]\n";
+
+            var unit = BackEnd.Run("Mark.IMark.g.yml", Tuple.Create("Mark.IMark.g.yml", iface))["Mark_Mark.pas"];
+
+            Assert.Contains("ArrayofLongInt = array of LongInt;", unit);
+            Assert.DoesNotContain("ArrayofTGUID = array of TGUID", unit);
+        }
+
+        [Fact]
         public void PlainCodeWithBraces_IsWrittenAsItIs()
         {
             var method = new GenSimpleMethod("Run", GenTypeMirror.Void, GenMemberMode.Public);

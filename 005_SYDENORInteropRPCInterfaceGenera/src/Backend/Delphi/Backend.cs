@@ -167,7 +167,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
             Func<IGenMultiLine, string, bool> compare =
                 (pElement, pDef) => string.Equals(pElement.ToString(), pDef, StringComparison.InvariantCultureIgnoreCase);
 
-            return section.Members.Any(pMember => compare(pMember, definition) || compare(pMember, GuidArray));
+            return string.Equals(definition, GuidArray, StringComparison.InvariantCultureIgnoreCase) || section.Members.Any(pMember => compare(pMember, definition));
         }
         public override void AddAliases(IGenNamespace @namespace, bool prepend, IEnumerable<Tuple<string, string>> typeAliasDefinitions)
         {
