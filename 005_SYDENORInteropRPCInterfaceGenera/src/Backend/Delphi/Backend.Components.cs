@@ -250,16 +250,20 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
             return ((IRecordMirror)type.UserDefined).Members.Select(member => TypeResolver.ResolveType(member));
         }
 
-        // the loop variables that the array fields of inner records (packed in place) use
+        // the loop variables that arrays of inner records and the array fields of inner records (packed in place) use: a
+        // field's loops follow those of the arrays that hold its record
         private int InnerLoopVariables(IEnumerable<ITypeTuple> types)
         {
-            return types.Where(type => new SerializableType(type).Kind == SerializableKind.InnerRecord).SelectMany(InnerFields)
-                .Select(field => Math.Max(field.Item2.Mirrored.Dimensions.Count, InnerLoopVariables(new[] { field.Item2 })))
+            return types.Where(type => new SerializableType(type).Kind == SerializableKind.InnerRecord)
+                .Select(type => type.Mirrored.Dimensions.Count + InnerFields(type)
+                    .Select(field => Math.Max(field.Item2.Mirrored.Dimensions.Count, InnerLoopVariables(new[] { field.Item2 })))
+                    .DefaultIfEmpty(0).Max())
                 .DefaultIfEmpty(0).Max();
         }
 
-        // one statement that writes source into container.X[key] (X after the JSON type), element by element for arrays
-        private string PackStatement(ITypeTuple type, string source, string container, string key, int depth = 0)
+        // one statement that writes source into container.X[key] (X after the JSON type), element by element for arrays;
+        // outer counts the loops of the arrays that hold the inner record whose field this is
+        private string PackStatement(ITypeTuple type, string source, string container, string key, int depth = 0, int outer = 0)
         {
             var serializable = new SerializableType(type);
             if (depth >= ExplicitDimensions(serializable))
@@ -268,35 +272,35 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
                 {
                     var record = $"{container}.O[{key}]";
                     return $"begin {record} := SO; " + string.Join("; ", InnerFields(type).Select(field =>
-                        PackStatement(field.Item2, $"{source}.{field.Item1}", record, $"'{field.Item1}'"))) + "; end";
+                        PackStatement(field.Item2, $"{source}.{field.Item1}", record, $"'{field.Item1}'", 0, outer + depth))) + "; end";
                 }
                 var json = SerializableType.DetermineJsonType(serializable.Kind, 0);
                 return $"{container}.{Accessor(json)}[{key}] := {PackValue(serializable, type, source)}";
             }
 
-            var loop = LoopVariable + depth;
+            var loop = LoopVariable + (outer + depth);
             var array = $"{container}.O[{key}]";
-            var element = PackStatement(type, $"{source}[Low({source}) + {loop}]", array + ".AsArray", loop, depth + 1);
+            var element = PackStatement(type, $"{source}[Low({source}) + {loop}]", array + ".AsArray", loop, depth + 1, outer);
             return $"begin {array} := SA([]); for {loop} := 0 to Length({source}) - 1 do {element}; end";
         }
 
-        // one statement that reads container.X[key] into target, element by element for arrays
-        private string UnpackStatement(ITypeTuple type, string target, string container, string key, int depth = 0)
+        // one statement that reads container.X[key] into target, element by element for arrays (outer as in PackStatement)
+        private string UnpackStatement(ITypeTuple type, string target, string container, string key, int depth = 0, int outer = 0)
         {
             var serializable = new SerializableType(type);
             if (depth >= ExplicitDimensions(serializable))
             {
                 if (serializable.Kind == SerializableKind.InnerRecord)
                     return "begin " + string.Join("; ", InnerFields(type).Select(field =>
-                        UnpackStatement(field.Item2, $"{target}.{field.Item1}", $"{container}.O[{key}]", $"'{field.Item1}'"))) + "; end";
+                        UnpackStatement(field.Item2, $"{target}.{field.Item1}", $"{container}.O[{key}]", $"'{field.Item1}'", 0, outer + depth))) + "; end";
                 var json = SerializableType.DetermineJsonType(serializable.Kind, 0);
                 return $"{target} := {UnpackValue(serializable, type, $"{container}.{Accessor(json)}[{key}]")}";
             }
 
-            var loop = LoopVariable + depth;
+            var loop = LoopVariable + (outer + depth);
             var array = $"{container}.O[{key}].AsArray";
             var elements = $"for {loop} := 0 to {array}.Length - 1 do " +
-                           UnpackStatement(type, $"{target}[Low({target}) + {loop}]", array, loop, depth + 1);
+                           UnpackStatement(type, $"{target}[Low({target}) + {loop}]", array, loop, depth + 1, outer);
             return serializable.Dimensions[depth].HasOpenBound
                 ? $"begin SetLength({target}, {array}.Length); {elements}; end"
                 : elements;
@@ -309,7 +313,8 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
                 case SerializableKind.Enum:
                     return $"Ord({source})";
                 case SerializableKind.DateTime:
-                    return $"DateTimeToStr({source})";
+                    // the same text in every locale, milliseconds included: yyyy-mm-ddThh:nn:ss.zzz
+                    return $"FormatDateTime('yyyy-mm-dd\"T\"hh\":\"nn\":\"ss\".\"zzz', {source})";
                 case SerializableKind.Record:
                     return $"{ElementTypeName(type)}{ToJsonSuffix}({source})";
                 case SerializableKind.PersistentClass:
@@ -326,7 +331,8 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
                 case SerializableKind.Enum:
                     return $"{ElementTypeName(type)}({read})";
                 case SerializableKind.DateTime:
-                    return $"StrToDateTime({read})";
+                    return $"EncodeDateTime(StrToInt(Copy({read}, 1, 4)), StrToInt(Copy({read}, 6, 2)), StrToInt(Copy({read}, 9, 2)), " +
+                           $"StrToInt(Copy({read}, 12, 2)), StrToInt(Copy({read}, 15, 2)), StrToInt(Copy({read}, 18, 2)), StrToInt(Copy({read}, 21, 3)))";
                 case SerializableKind.Char:
                     return $"{read}[1]";
                 case SerializableKind.Record:

@@ -221,7 +221,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
         public override void AddStdUsings(IGenModule genModule)
         {
             var allusings = new HashSet<string>(SupportiveUnits);
-            allusings.UnionWith(new[] {"Windows", "SysUtils", "Classes", "Math"});
+            allusings.UnionWith(new[] {"Windows", "SysUtils", "Classes", "Math", "DateUtils"});
             
             foreach (var import in allusings.Select(GenImport.FromString))
             {
