@@ -74,6 +74,19 @@ namespace SYDENOR.Tests.P002_004
         }
 
         [Fact]
+        public void PlaceholdersClonedDefaultsAndEmptyParameterListsAreKept()
+        {
+            var body = new GenAnonBody("x := $1 + $10");
+            body.AddReplacer(1, "a").AddReplacer(10, "b");
+            var parameter = new ParameterTuple(CS.GenTypeMirror.Int32, "x", GenPassMode.OptionalWithValue, 5).DeepCloneOp();
+            var method = new CS.GenSimpleMethod("F", CS.GenTypeMirror.Int32, GenMemberMode.Public, new GenAnonBody("return x"), parameter);
+
+            Assert.Equal("x := a + b;", body.Lines(0).Single().ToString().Trim());
+            Assert.Equal("public System.Int32 F(System.Int32 x = 5) {", method.DeclaratorLine(0).ToString().Trim());
+            Assert.Equal(0, new IParameterTuple[0].MaxNumberOfArrayDimensions());
+        }
+
+        [Fact]
         public void DelphiUnitIsWrittenWithSectionsTypesAndStatements()
         {
             var module = new D.GenModule("SampleUnit", "ACME");

@@ -33,6 +33,12 @@ namespace SYDENOR.Tests.P002_004
         }
 
         [Fact]
+        public void RecordWithoutAliasHasNoSwitchTypes()
+        {
+            Assert.Empty(new RecordMirror("TPoint").ExtractSwichTypes(SYDENOR.Code.Extension.ComputerLanguages.Language.Pascal));
+        }
+
+        [Fact]
         public void ClassAndRecordMirrorInterfacesAreFoundBySupportLevel()
         {
             Assert.Equal(typeof(IClassMirror), SYDENOR.Code.Extension.ComputerLanguages.JSONRttiSupportLevel.Class.GetMirrorInterface());

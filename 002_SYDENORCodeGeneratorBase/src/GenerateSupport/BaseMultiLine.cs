@@ -105,8 +105,8 @@ namespace SYDENOR.Code.Generator.Base.GenerateSupport
         /// <list type="bullet">
         /// <item>
         /// <c>int</c>-based, where the numeric index is prepended with a '$' and is consequently inserted
-        /// into the line's content by calling
-        /// <see cref="M:System.String.Replace"/>
+        /// into the line's content wherever no further digit follows it, by calling
+        /// <see cref="M:System.Text.RegularExpressions.Regex.Replace"/>
         /// </item>
         /// <item>
         /// a <see cref="Regex"/> based replacement based on an expression
@@ -141,8 +141,8 @@ namespace SYDENOR.Code.Generator.Base.GenerateSupport
                     {
                         if (rep.Key is int)
                         {
-                            // int-bases replacement is prepended with a $
-                            return current.Replace("$" + ((int) rep.Key).ToString("d", null), rep.Value);
+                            // int-bases replacement is prepended with a $ (and not followed by a further digit, so $1 leaves $10 alone)
+                            return Regex.Replace(current, @"\$" + ((int) rep.Key).ToString("d", null) + @"(?!\d)", m => rep.Value);
                         }
                         if (rep.Key is Regex)
                         {

@@ -6,7 +6,7 @@ using SYDENOR.Code.Generator.Base.GenerateSupport;
 namespace SYDENOR.Code.Generator.Base.Methods {
     public static class GenPropertyHelper {
         public static int MaxNumberOfArrayDimensions(this IEnumerable<IGenProperty> @this) {
-            return @this.Max(pProp => pProp.ReturnType.Mirrored.Dimensions.Count);
+            return @this.Select(pProp => pProp.ReturnType.Mirrored.Dimensions.Count).DefaultIfEmpty().Max();
         }
 
         public static void Add(this IGenProperty property, params IGenPropertyGetterOrSetter[] getterOrSetters) {

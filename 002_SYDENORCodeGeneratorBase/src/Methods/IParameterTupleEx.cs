@@ -20,7 +20,7 @@ namespace SYDENOR.Code.Generator.Base.Methods
         public static int MaxNumberOfArrayDimensions(this IEnumerable<IParameterTuple> @this)
         {
             return @this
-                .Max(pParam => pParam.Mirrored.Dimensions.Count);
+                .Select(pParam => pParam.Mirrored.Dimensions.Count).DefaultIfEmpty().Max();
         }
 
         public static ITypeTuple ToTypeTuple(this IParameterTuple @this)

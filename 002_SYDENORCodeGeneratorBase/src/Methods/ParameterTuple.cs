@@ -46,7 +46,7 @@ namespace SYDENOR.Code.Generator.Base.Methods
 
         public IParameterTuple DeepCloneOp()
         {
-            return new ParameterTuple(Type.CopyIfNotNull(), Name, PassMode, null);
+            return new ParameterTuple(Type.CopyIfNotNull(), Name, PassMode, DefaultValue);
         }
 
         public bool DeepCloneImmutable

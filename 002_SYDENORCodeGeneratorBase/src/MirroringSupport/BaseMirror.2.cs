@@ -5,7 +5,7 @@ namespace SYDENOR.Code.Generator.Base.MirroringSupport {
     public static class BaseMirror {
         internal static string GetSpecificTypeNamePart(this Type type) {
             var tpe = type.Name.TrimEnd("Mirror").ToLowerInvariant();
-            return type.IsInterface ? tpe.TrimStart('i') : tpe;
+            return type.IsInterface ? tpe.Substring(1) : tpe;
         }
 
         public static string DefineTypeName(Type type) {

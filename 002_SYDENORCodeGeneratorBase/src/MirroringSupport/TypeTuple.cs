@@ -50,7 +50,10 @@ namespace SYDENOR.Code.Generator.Base.MirroringSupport
             {
                 var copy = ICloneableEx.Copy(this);
                 copy.DotNet = copy.DotNet != null ? copy.DotNet.GetDeepElementType() : null;
-                copy.Mirrored.Dimensions.Clear();
+                if (copy.Mirrored != null)
+                {
+                    copy.Mirrored.Dimensions.Clear();
+                }
                 return copy;
             }
         }

@@ -34,7 +34,7 @@ namespace SYDENOR.Code.Generator.Base.MirroringSupport
                 _aliases.TryGetValue(language, out res);
                 return res;
             }
-            set { _aliases.Add(language, value); }
+            set { _aliases[language] = value; }
         }
 
         /// <summary>

@@ -23,6 +23,9 @@ namespace SYDENOR.Code.Generator.Base.Records {
 
         public IEnumerable<IGrouping<string, string[]>> ExtractSwichTypes(Language language) {
             var alias = this[language];
+            if (alias == null) {
+                yield break;
+            }
             var supported = from extension in alias.Extension
                             where extension.Key.EndsWith(SwitchTypeSuffix)
                             select new {extension, member = extension.Key.TrimStart('_').TrimEnd(SwitchTypeSuffix).Split(',')};
