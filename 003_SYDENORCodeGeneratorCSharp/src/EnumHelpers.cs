@@ -8,8 +8,10 @@ namespace SYDENOR.Code.Generator.CSharp
         public static string ToCSValue(this Enum enumValue)
         {
             string typeName = enumValue.GetType().FullName;
-            return new Regex(@"\w+").Replace(enumValue.ToString()
-                                                   .Replace(',', '|'), m => typeName + "." + m.Value);
+            return new Regex(@"-?\w+").Replace(enumValue.ToString()
+                                                   .Replace(',', '|'), m => char.IsDigit(m.Value[0]) || m.Value[0] == '-'
+                                                                                ? "(" + typeName + ")(" + m.Value + ")"
+                                                                                : typeName + "." + m.Value);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 
 using SYDENOR.Code.Extension.EnumHelper;
+using SYDENOR.Code.Extension.StringHelper;
 using SYDENOR.Code.Generator.Base.Members;
 using SYDENOR.Code.Generator.Base.Methods;
 using SYDENOR.Code.Generator.Base.MirroringSupport;
@@ -15,7 +16,7 @@ namespace SYDENOR.Code.Generator.CSharp
       if (modes.HasFlag(GenMemberMode.Static | GenMemberMode.Readonly) && null != type && null != type.Mirrored)
       {
         if (type.Mirrored.IsPrimitive || type.Equals(GenTypeMirror.String))
-          return "const";
+          return (modes & ~(GenMemberMode.Static | GenMemberMode.Readonly)).ToCSDecl().AddSpaceIfNotEmpty() + "const";
       }
 
       var distinctMemberModes = from mode in EnumEx.GetDistinctEnumMembers<GenMemberMode>() where mode != GenMemberMode.Default where modes.HasFlag(mode) select mode;

@@ -15,7 +15,7 @@ namespace SYDENOR.Code.Generator.CSharp
             : base(name, "{", "}", returnType, mode, null, null, parameters)
         {
             if (parameters == null) return;
-            var error = parameters.Where(parameter => parameter != null).Where(parameter => parameter.Mirrored == null || parameter.Name == null).SingleOrDefault();
+            var error = parameters.Where(parameter => parameter != null).Where(parameter => parameter.Mirrored == null || parameter.Name == null).FirstOrDefault();
             if (error != null) throw new ArgumentException("parameter " + error + " contains null", "parameters");
         }
 

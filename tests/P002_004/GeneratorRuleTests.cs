@@ -26,6 +26,7 @@ namespace SYDENOR.Tests.P002_004
         public void StaticReadonlyPrimitivesAreConstants()
         {
             Assert.Equal("const", (GenMemberMode.Static | GenMemberMode.Readonly).ToCSDecl(CS.GenTypeMirror.Int32));
+            Assert.Equal("public const", (GenMemberMode.Public | GenMemberMode.Static | GenMemberMode.Readonly).ToCSDecl(CS.GenTypeMirror.String));
             Assert.Equal("static readonly", (GenMemberMode.Static | GenMemberMode.Readonly).ToCSDecl(CS.GenTypeMirror.Guid));
             Assert.Equal("const", (GenMemberMode.Static | GenMemberMode.Readonly).ToDelphiDecl(D.GenTypeMirror.Int32));
         }
