@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SYDENOR.Code.Generator.Base.ADT;
 using SYDENOR.Code.Generator.Base.GenerateSupport;
 using SYDENOR.Code.Generator.Base.MirroringSupport;
@@ -32,7 +33,8 @@ namespace SYDENOR.Code.Generator.Delphi
         {
             get
             {
-                return " = interface(IInterface)" + this.Attributes.ToDelphiDecl();
+                var baseTypes = string.Join(", ", this.BaseTypes.Where(baseType => baseType != null).Select(baseType => baseType.ToDelphiDecl()));
+                return " = interface(" + (baseTypes != "" ? baseTypes : "IInterface") + ")" + this.Attributes.ToDelphiDecl();
             }
         }
 

@@ -15,7 +15,7 @@ namespace SYDENOR.Code.Generator.Delphi
 
 		public IGenSwitchCase DeepCloneOp()
 		{
-			return new GenSwitchCase(this.CaseArgument,this.Body);
+			return new GenSwitchCase(this.CaseArgument,(BaseBlock<IGenMultiLine>) this.Body.DeepCloneOp());
 		}
 
 		public bool DeepCloneImmutable

@@ -86,7 +86,7 @@ namespace SYDENOR.Code.Generator.Delphi
 			return @this.Dimensions.Select(
 				dim =>
 					{
-						if (!dim.FromIncl.HasValue || !dim.ToIncl.HasValue)
+						if (!specificArrayDimensions || !dim.FromIncl.HasValue || !dim.ToIncl.HasValue)
 							return "array";
 						return string.Format("array[{0:d} .. {1:d}]",dim.FromIncl.Value,dim.ToIncl.Value);
 					}
@@ -187,7 +187,8 @@ namespace SYDENOR.Code.Generator.Delphi
 		}
 		private static ITypeTuple CreateFromDelphiRecursive(string type, IUserDefinedType userDefined, ConstantResolver constResType)
 		{
-			var matched = CheckIfRangedArray.Match(type.Replace(" ",""));
+			// Pascal keywords are case-insensitive: 'Array' and 'OF' are read as 'array' and 'of'
+			var matched = CheckIfRangedArray.Match(Regex.Replace(type, @"\b(array|of)\b", m => m.Value.ToLowerInvariant(), RegexOptions.IgnoreCase).Replace(" ",""));
 			if (matched.Success)
 			{
 				var dimRange = matched.Groups[@"dimRange"];

@@ -74,6 +74,14 @@ namespace SYDENOR.Tests.P002_004
         }
 
         [Fact]
+        public void DelphiInterfaceInheritsItsGivenBase()
+        {
+            var iface = new D.GenIface("IWidget2", true, D.GenTypeMirror.CreateFromDelphi("IWidget"));
+
+            Assert.Equal("IWidget2  = interface(IWidget)", iface.Lines(0).First().ToString().Trim());
+        }
+
+        [Fact]
         public void PlaceholdersClonedDefaultsAndEmptyParameterListsAreKept()
         {
             var body = new GenAnonBody("x := $1 + $10");
