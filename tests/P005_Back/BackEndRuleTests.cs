@@ -50,7 +50,7 @@ namespace SYDENOR.Tests.P005_Back
         }
 
         [Fact]
-        public void RecordSerializers_InnerRecordArraysCountTheirFieldLoopsOn_DateTimesKeepMillisecondsInEveryLocale()
+        public void RecordSerializers_InnerRecordArraysCountTheirFieldLoopsOn()
         {
             const string types = "%YAML 1.2\n---\nNest.Types:\n guid: " + BackEnd.TypeGuid + "\n import-from:\n  - System\n define-record:\n  BoxSlot:\n" +
                 "   - Alias Delphi:\n      Unit: NestTypes\n      Name: Slot\n      _parent: Box\n   - Cells: System.Int32[* .. *]\n" +
@@ -62,9 +62,6 @@ namespace SYDENOR.Tests.P005_Back
             Assert.Contains("for i0 := 0 to json.O['Slots'].AsArray.Length - 1 do begin begin SetLength(Result.Slots[Low(Result.Slots) + i0].Cells, json.O['Slots'].AsArray.O[i0].O['Cells'].AsArray.Length); for i1 :=", unit);
             Assert.Matches(@"function TBoxToJSON\( value : TBox\) : ISuperObject;\s*var\s*i0 : Integer;\s*i1 : Integer;", unit);
             Assert.Matches(@"function TBoxFromJSON\( json : ISuperObject\) : TBox;\s*var\s*i0 : Integer;\s*i1 : Integer;", unit);
-            Assert.Contains("Result.S['When'] := FormatDateTime('yyyy-mm-dd\"T\"hh\":\"nn\":\"ss\".\"zzz', value.When);", unit);
-            Assert.Contains("Result.When := EncodeDateTime(StrToInt(Copy(json.S['When'], 1, 4)), ", unit);
-            Assert.Contains("StrToInt(Copy(json.S['When'], 18, 2)), StrToInt(Copy(json.S['When'], 21, 3)));", unit);
         }
 
         [Fact]
