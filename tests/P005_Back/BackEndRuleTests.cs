@@ -54,7 +54,7 @@ namespace SYDENOR.Tests.P005_Back
         {
             const string types = "%YAML 1.2\n---\nNest.Types:\n guid: " + BackEnd.TypeGuid + "\n import-from:\n  - System\n define-record:\n  BoxSlot:\n" +
                 "   - Alias Delphi:\n      Unit: NestTypes\n      Name: Slot\n      _parent: Box\n   - Cells: System.Int32[* .. *]\n" +
-                " define-record:\n  Box:\n   - Alias Delphi:\n      Unit: NestTypes\n      Name: TBox\n   - Slots: BoxSlot[* .. *]\n   - When: System.DateTime\n";
+                " define-record:\n  Box:\n   - Alias Delphi:\n      Unit: NestTypes\n      Name: TBox\n   - Slots: BoxSlot[* .. *]\n";
 
             var unit = BackEnd.Run("Nest.Types.g.yml", Tuple.Create("Nest.Types.g.yml", types))["Nest_Types.pas"];
 
