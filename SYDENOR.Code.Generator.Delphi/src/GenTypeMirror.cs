@@ -185,7 +185,7 @@ namespace SYDENOR.Code.Generator.Delphi
 		{
 			return ReverseArrayDimensions(CreateFromDelphiRecursive(type,userDefined,constantResolver));
 		}
-		private static ITypeTuple CreateFromDelphiRecursive(string type, IUserDefinedType userDefined, ConstantResolver constResType)
+		private static ITypeTuple CreateFromDelphiRecursive(string type, IUserDefinedType userDefined, ConstantResolver constantResolver)
 		{
 			// Pascal keywords are case-insensitive: 'Array' and 'OF' are read as 'array' and 'of'
 			var matched = CheckIfRangedArray.Match(Regex.Replace(type, @"\b(array|of)\b", m => m.Value.ToLowerInvariant(), RegexOptions.IgnoreCase).Replace(" ",""));
@@ -194,11 +194,11 @@ namespace SYDENOR.Code.Generator.Delphi
 				var dimRange = matched.Groups[@"dimRange"];
 				var dimDyn = matched.Groups[@"dimDyn"];
 				var baseType = matched.Groups[@"base"].Value;
-				ITypeTuple inner = CreateFromDelphiRecursive(baseType, userDefined, constResType);
+				ITypeTuple inner = CreateFromDelphiRecursive(baseType, userDefined, constantResolver);
 				var innerDimensions = inner.Mirrored.Dimensions.ToList();	// the outer level's dimensions come first, in reading order
 				inner.Mirrored.Dimensions.Clear();
-				inner.Mirrored.FillDimensionsList(matched,dimRange.Captures,constResType);
-				inner.Mirrored.FillDimensionsList(matched,dimDyn.Captures,constResType);
+				inner.Mirrored.FillDimensionsList(matched,dimRange.Captures,constantResolver);
+				inner.Mirrored.FillDimensionsList(matched,dimDyn.Captures,constantResolver);
 				inner.Mirrored.Dimensions.AddRange(innerDimensions);
 				return TryGetArrayType(inner);
 			}
