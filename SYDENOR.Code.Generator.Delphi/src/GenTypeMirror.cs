@@ -169,10 +169,10 @@ namespace SYDENOR.Code.Generator.Delphi
 					var inner =TryCSharpToDelphi(type.GetElementType(), true,true);
 					if (inner != null)
 					{
-						var tmp = (IGenTypeMirror) inner.Mirrored.Clone();
+						var arrayMirror = (IGenTypeMirror) inner.Mirrored.Clone();
 						for (int i = 0; i < type.GetArrayRank(); i++)
-							tmp.Dimensions.Add(new Dimension());
-						mirrored=new TypeTuple(type,tmp);
+							arrayMirror.Dimensions.Add(new Dimension());
+						mirrored=new TypeTuple(type,arrayMirror);
 						return true;
 					}
 				}
