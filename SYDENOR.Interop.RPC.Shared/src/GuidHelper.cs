@@ -12,7 +12,7 @@ namespace SYDENOR.Interop.RPC.Shared
         public const int Count = 6;
         private static bool IsValid(this ICollection<Guid> @this)
         {
-            return null != @this && 6 == @this.Count;
+            return null != @this && Count == @this.Count;
         }
 
         public static string GetUnpackerName(this Guid guid)
