@@ -35,9 +35,9 @@ namespace SYDENOR.Interop.RPC.Shared.JSON
         public string Method { get; set; }
         public JArray Parameters { get; set; }
 
-        public static implicit operator JObject(Request reply)
+        public static implicit operator JObject(Request request)
         {
-            return reply.ToJObject();
+            return request.ToJObject();
         }
 
         public static explicit operator Request(JObject obj)
