@@ -73,11 +73,11 @@ namespace SYDENOR.Interop.RPC.Shared
             if (!guids.IsValid())
                 throw new ArgumentException(string.Format("Guids must be specified and of size: {0}!", Count),
                     "guids");
-            Guid tmp = guids[(byte) guidIndex];
-            if (tmp == Guid.Empty)
+            Guid guid = guids[(byte) guidIndex];
+            if (guid == Guid.Empty)
                 throw new ArgumentException(string.Format("{0} must be non-empty!", guidIndex), "guids");
 
-            return tmp;
+            return guid;
         }
     }
 }

@@ -48,9 +48,9 @@ namespace SYDENOR.Interop.RPC.Shared
 
             foreach (Guid guid in ifaceType.GetRPCMethods().Select(rpcmethod => rpcmethod.Key))
             {
-                Guid tmp = guid;
-                ret.AddListener(ref tmp,
-                    (RPCHandler) Delegate.CreateDelegate(typeof (RPCHandler), instance, tmp.GetUnpackerName()));
+                Guid methodID = guid;
+                ret.AddListener(ref methodID,
+                    (RPCHandler) Delegate.CreateDelegate(typeof (RPCHandler), instance, methodID.GetUnpackerName()));
             }
             ret.RegisterInstance(guids);
             return ret;
