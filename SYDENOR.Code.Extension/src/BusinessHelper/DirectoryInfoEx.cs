@@ -26,8 +26,8 @@ namespace SYDENOR.Code.Extension.BusinessHelper
         
         public static string MakeAbsolute(this FileSystemInfo sourceDir, string origPath)
         {
-            bool origPathIsRooted = !Path.IsPathRooted(origPath);
-            string path = origPathIsRooted ? new DirectoryInfo(Path.Combine(sourceDir.FullName, origPath)).FullName : origPath;
+            bool origPathIsRelative = !Path.IsPathRooted(origPath);
+            string path = origPathIsRelative ? new DirectoryInfo(Path.Combine(sourceDir.FullName, origPath)).FullName : origPath;
             
             return path;
         }

@@ -25,7 +25,7 @@ namespace SYDENOR.Code.Extension.CollectionsHelper
 
         public int Count { get { return _collection.Count; } }
         public bool IsReadOnly { get { return true; } }
-        public bool Contains( TElement project ) { return _collection.Contains(project); }
+        public bool Contains( TElement item ) { return _collection.Contains(item); }
         public void CopyTo( TElement[] array, int arrayIndex ) { _collection.CopyTo(array, arrayIndex); }
     }
 }

@@ -23,8 +23,8 @@ namespace SYDENOR.Code.Extension.HttpHelper
         {
             try
             {
-                var contextOfClient = (HttpListenerResponse)ar.AsyncState;
-                var stream = contextOfClient.OutputStream;
+                var response = (HttpListenerResponse)ar.AsyncState;
+                var stream = response.OutputStream;
                 stream.EndWrite(ar);
                 // Don't close the client socket
             }

@@ -35,11 +35,11 @@ namespace SYDENOR.Code.Extension.SearchHelper
                 do
                 {
                     comparand = searchHandler;
-                    EventHandler<SearchResultsEventArgs> value2 =
+                    EventHandler<SearchResultsEventArgs> combined =
                         (EventHandler<SearchResultsEventArgs>)
                         Delegate.Combine(comparand, value);
                     searchHandler =
-                        System.Threading.Interlocked.CompareExchange(ref _searchHandler, value2, comparand);
+                        System.Threading.Interlocked.CompareExchange(ref _searchHandler, combined, comparand);
                 } while (searchHandler != (object)comparand);
             }
             remove
@@ -49,11 +49,11 @@ namespace SYDENOR.Code.Extension.SearchHelper
                 do
                 {
                     comparand = searchHandler;
-                    EventHandler<SearchResultsEventArgs> value2 =
+                    EventHandler<SearchResultsEventArgs> remaining =
                         (EventHandler<SearchResultsEventArgs>)
                         Delegate.Remove(comparand, value);
                     searchHandler =
-                        System.Threading.Interlocked.CompareExchange(ref _searchHandler, value2, comparand);
+                        System.Threading.Interlocked.CompareExchange(ref _searchHandler, remaining, comparand);
                 } while (searchHandler != (object)comparand);
             }
         }
