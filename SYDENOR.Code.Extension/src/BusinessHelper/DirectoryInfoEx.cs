@@ -27,9 +27,7 @@ namespace SYDENOR.Code.Extension.BusinessHelper
         public static string MakeAbsolute(this FileSystemInfo sourceDir, string origPath)
         {
             bool origPathIsRelative = !Path.IsPathRooted(origPath);
-            string path = origPathIsRelative ? new DirectoryInfo(Path.Combine(sourceDir.FullName, origPath)).FullName : origPath;
-            
-            return path;
+            return origPathIsRelative ? new DirectoryInfo(Path.Combine(sourceDir.FullName, origPath)).FullName : origPath;
         }
         
         [return: CanBeNull]

@@ -39,8 +39,7 @@ namespace SYDENOR.Code.Extension.ControlsHelper
             if ( !control.InvokeRequired )
                 return func(control);
             
-            Func<TControl, TResult> d = func ;
-            return (TResult)control.Invoke(d, control);
+            return (TResult)control.Invoke(func, control);
         }
 
         public static void InvokeEx<TControl>(this TControl control, [NotNull] Action<TControl> func) where TControl : Control

@@ -31,8 +31,7 @@ namespace SYDENOR.Code.Extension.DebuggingHelper
                     var stack = new StackTrace(stackFrame);
                     if (stack.FrameCount > 0)
                     {
-                        var from = stack.GetFrame(0).GetMethod().Name;
-                        category = from;
+                        category = stack.GetFrame(0).GetMethod().Name;
                     }
                 }
             }

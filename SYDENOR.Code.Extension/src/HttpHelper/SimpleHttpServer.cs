@@ -104,11 +104,9 @@ namespace SYDENOR.Code.Extension.HttpHelper
                     {
                         response.StatusCode = (int)HttpStatusCode.InternalServerError;
 
-                        const int statusCode = (int)HttpStatusCode.InternalServerError;
-
                         IHttpContent content = _errorPageHandler(this, e);
 
-                        response.WriteUtf8Text(content, statusCode, null);
+                        response.WriteUtf8Text(content, (int)HttpStatusCode.InternalServerError, null);
                     }
                 }
                 else
