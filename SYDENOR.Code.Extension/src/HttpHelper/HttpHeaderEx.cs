@@ -11,7 +11,7 @@ namespace SYDENOR.Code.Extension.HttpHelper
             @this.Add(HttpResponseHeader.Expires, expires.ToUniversalTime().ToString("R", CultureInfo.InvariantCulture));
         }
 
-        public static void WriteUtf8Text(this HttpListenerResponse response, IHttpContent content, int status = 200, MimeType contentType = null)
+        public static void WriteUtf8Text(this HttpListenerResponse response, IHttpContent content, int status = (int)HttpStatusCode.OK, MimeType contentType = null)
         {
             response.WriteUtf8Text(content.Text, status, contentType);
         }

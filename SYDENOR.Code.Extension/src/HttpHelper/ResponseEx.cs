@@ -7,7 +7,7 @@ namespace SYDENOR.Code.Extension.HttpHelper
     {
         static readonly Encoding Utf8 = Encoding.UTF8;
 
-        public static void WriteUtf8Text(this HttpListenerResponse response,string text, int status = 200, MimeType contentType = null)
+        public static void WriteUtf8Text(this HttpListenerResponse response,string text, int status = (int)HttpStatusCode.OK, MimeType contentType = null)
         {
             if (contentType == null)
                 contentType = MimeType.Html;
