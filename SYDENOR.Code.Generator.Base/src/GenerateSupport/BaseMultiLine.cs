@@ -54,9 +54,9 @@ namespace SYDENOR.Code.Generator.Base.GenerateSupport
         {
             if (ToReplace != null)
             {
-                foreach (var repho in ToReplace)
+                foreach (var replacer in ToReplace)
                 {
-                    clone.AddReplacer(repho.Key, repho.Value);
+                    clone.AddReplacer(replacer.Key, replacer.Value);
                 }
             }
         }

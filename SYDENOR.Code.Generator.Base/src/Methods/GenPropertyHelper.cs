@@ -11,8 +11,8 @@ namespace SYDENOR.Code.Generator.Base.Methods {
 
         public static void Add(this IGenProperty property, params IGenPropertyGetterOrSetter[] getterOrSetters) {
             property.GettorOrSetters = getterOrSetters;
-            foreach (var setter in getterOrSetters) {
-                property.Add(setter);
+            foreach (var getterOrSetter in getterOrSetters) {
+                property.Add(getterOrSetter);
             }
         }
     }

@@ -4,8 +4,8 @@ using SYDENOR.Code.Extension.StringHelper;
 namespace SYDENOR.Code.Generator.Base.MirroringSupport {
     public static class BaseMirror {
         internal static string GetSpecificTypeNamePart(this Type type) {
-            var tpe = type.Name.TrimEnd("Mirror").ToLowerInvariant();
-            return type.IsInterface ? tpe.Substring(1) : tpe;
+            var namePart = type.Name.TrimEnd("Mirror").ToLowerInvariant();
+            return type.IsInterface ? namePart.Substring(1) : namePart;
         }
 
         public static string DefineTypeName(Type type) {

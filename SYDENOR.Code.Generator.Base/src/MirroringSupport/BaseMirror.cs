@@ -48,9 +48,9 @@ namespace SYDENOR.Code.Generator.Base.MirroringSupport
             foreach (var pair in Aliases)
             {
                 writer.WriteLine("{0}- Alias {1}:", spos, pair.Key);
-                foreach (var promeProp in pair.Value.PropertyPairs())
+                foreach (var propertyPair in pair.Value.PropertyPairs())
                 {
-                    writer.WriteLine("{0}   {1}: {2}", spos, promeProp.Key, promeProp.Value);
+                    writer.WriteLine("{0}   {1}: {2}", spos, propertyPair.Key, propertyPair.Value);
                 }
             }
         }

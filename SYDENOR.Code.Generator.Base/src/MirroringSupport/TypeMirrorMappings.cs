@@ -66,11 +66,11 @@ namespace SYDENOR.Code.Generator.Base.MirroringSupport
 
                 if (dotNetType != null)
                 {
-                    var igenMirror = ((FieldInfo) staticValue).GetValue(null);
-                    IGenTypeMirror gen;
+                    var fieldValue = ((FieldInfo) staticValue).GetValue(null);
+                    IGenTypeMirror mirror;
 
-                    var type = igenMirror.IsAs(out gen) ? new TypeTuple(dotNetType, gen) : (ITypeTuple) igenMirror;
-                    AddToMirror(type);
+                    var typeTuple = fieldValue.IsAs(out mirror) ? new TypeTuple(dotNetType, mirror) : (ITypeTuple) fieldValue;
+                    AddToMirror(typeTuple);
                 }
             }
         }

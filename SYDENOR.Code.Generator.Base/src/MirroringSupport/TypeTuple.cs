@@ -89,17 +89,17 @@ namespace SYDENOR.Code.Generator.Base.MirroringSupport
             bool specificArrayDimensions = false,
             IAlias typeNameAlias = null)
         {
-            var useDefined = UserDefined != null ? UserDefined[language] : typeNameAlias;
+            var alias = UserDefined != null ? UserDefined[language] : typeNameAlias;
             if (Mirrored != null)
             {
-                return Mirrored.ToNativeDecl(language, stripNamespace, specificArrayDimensions, useDefined);
+                return Mirrored.ToNativeDecl(language, stripNamespace, specificArrayDimensions, alias);
             }
             // even when the user defined type is well defined and not empty,
             // use the systems type mirror to spread the range of native names
             // to all languages. User defined types are still resolved
-            if (useDefined != null && useDefined.Name != null)
+            if (alias != null && alias.Name != null)
             {
-                return useDefined.Name;
+                return alias.Name;
             }
             if (DotNet != null)
             {

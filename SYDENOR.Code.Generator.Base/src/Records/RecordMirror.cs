@@ -36,14 +36,14 @@ namespace SYDENOR.Code.Generator.Base.Records {
         }
 
         public NameTypePair ExtractTagField(Language language) {
-            var extension = this[language];
-            if (extension == null) {
+            var alias = this[language];
+            if (alias == null) {
                 return null;
             }
             string name, type;
 
-            extension.Extension.TryGetValue(RecordCaseOfName, out name);
-            if (!extension.Extension.TryGetValue(RecordCaseOfType, out type)) {
+            alias.Extension.TryGetValue(RecordCaseOfName, out name);
+            if (!alias.Extension.TryGetValue(RecordCaseOfType, out type)) {
                 return null;
             }
             return new NameTypePair(name, type);
