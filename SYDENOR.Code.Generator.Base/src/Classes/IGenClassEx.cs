@@ -18,8 +18,8 @@ namespace SYDENOR.Code.Generator.Base.Classes {
             return @this.MemberMode.HasFlag(GenMemberMode.Static);
         }
 
-        public static void SetStatic(this IGenClass @this, bool @abstract) {
-            if (@abstract) {
+        public static void SetStatic(this IGenClass @this, bool @static) {
+            if (@static) {
                 @this.MemberMode |= GenMemberMode.Static;
             } else {
                 @this.MemberMode &= ~GenMemberMode.Static;

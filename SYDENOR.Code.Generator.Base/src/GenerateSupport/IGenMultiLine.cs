@@ -12,7 +12,7 @@ namespace SYDENOR.Code.Generator.Base.GenerateSupport
 
         bool IsBlock { get; }
 
-        IEnumerable<IGenLine> Lines(Int32 intend);
+        IEnumerable<IGenLine> Lines(Int32 indent);
 
         IDictionary<object, string> ToReplace { get; set; }
 

@@ -18,9 +18,9 @@ namespace SYDENOR.Code.Generator.Base.Infrastructure
 		/// <summary>
 		/// Initializes a new instance of the <see cref="CodeAndDeclarationsPair"/> class.
 		/// </summary>
-		/// <param name="name">The name.</param>
-		/// <param name="type">The type.</param>
-        public CodeAndDeclarationsPair(IEnumerable<IGenMultiLine> name, IEnumerable<NameTypePair> type) : base(name, type) { }
+		/// <param name="code">The code.</param>
+		/// <param name="declarations">The declarations.</param>
+        public CodeAndDeclarationsPair(IEnumerable<IGenMultiLine> code, IEnumerable<NameTypePair> declarations) : base(code, declarations) { }
 
 
 

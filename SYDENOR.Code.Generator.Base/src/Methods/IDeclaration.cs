@@ -51,6 +51,6 @@ namespace SYDENOR.Code.Generator.Base.Methods
 
         IEnumerable<IUserDefinedType> GetUserDefinedTypes { get; }
 
-        void AddParameter(ITypeResolver typeResolver, GenPassMode none, object dataItem);
+        void AddParameter(ITypeResolver typeResolver, GenPassMode passMode, object dataItem);
     }
 }

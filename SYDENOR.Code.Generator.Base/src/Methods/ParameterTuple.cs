@@ -9,9 +9,9 @@ namespace SYDENOR.Code.Generator.Base.Methods
             : this(genTypeMirror == null ? null : genTypeMirror.ToTypeTuple(userDefinedType), name, genPassMode, defaultValue)
         {}
 
-        public ParameterTuple(ITypeTuple genTypeMirror, string name, GenPassMode genPassMode = GenPassMode.Default, object defaultValue = null)
+        public ParameterTuple(ITypeTuple typeTuple, string name, GenPassMode genPassMode = GenPassMode.Default, object defaultValue = null)
         {
-            Type = genTypeMirror;
+            Type = typeTuple;
             Name = name;
             PassMode = genPassMode;
             DefaultValue = defaultValue;

@@ -8,7 +8,7 @@ using SYDENOR.Code.Generator.Base.MirroringSupport;
 namespace SYDENOR.Code.Generator.Base.Modules {
     public abstract class BaseImportList : BaseMultiLine, IGenImportList {
         private readonly HashSet<IGenImport> _imports;
-        protected abstract IGenImport ProcessImport(IList<IGenImport> import, int i, int count);
+        protected abstract IGenImport ProcessImport(IList<IGenImport> imports, int i, int count);
 
         protected BaseImportList(params IGenImport[] imports) : base(null, false) {
             _imports = new HashSet<IGenImport>(imports);
@@ -18,7 +18,7 @@ namespace SYDENOR.Code.Generator.Base.Modules {
             _imports.Add(import);
         }
 
-        public override IEnumerable<IGenLine> Lines(int intend) {
+        public override IEnumerable<IGenLine> Lines(int indent) {
             IList<IGenImport> imports = Imports;
             return imports.Select((t, i) => ProcessImport(imports, i, imports.Count));
         }
