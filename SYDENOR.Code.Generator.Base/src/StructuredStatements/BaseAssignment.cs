@@ -9,8 +9,6 @@ namespace SYDENOR.Code.Generator.Base.StructuredStatements
 {
     public abstract class BaseAssignment : BaseMultiLine, IGenAssignment
     {
-        private static Func<IGenLine, String> cs;
-
         protected abstract String AssignmentOperator();
 
 
