@@ -102,10 +102,10 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
                 bool isIface = DefinitionHelpers.IsInterface(name);
 
                 var sb = new StringBuilder(20480);
-                using (var recordBuilder = new StringWriter(sb))
+                using (var yamlOutput = new StringWriter(sb))
                 {
 
-                    var guidInfo = WriteYAMLFile(recordBuilder, definitionFiles.Keys, file, name, isIface);
+                    var guidInfo = WriteYAMLFile(yamlOutput, definitionFiles.Keys, file, name, isIface);
                     if (guidInfo.Item2 != null)
                         sb.Replace(guidInfo.Item1, guidInfo.Item2.Value.ToAlphaNumString());
 
@@ -204,7 +204,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
             }
             else if (compressed.StartsWith(GuidKeyword))
             {
-                parserState[ParserStateType.Guid] = Guid.Parse(compressed.Substring(ImportFromKeyword.Length));
+                parserState[ParserStateType.Guid] = Guid.Parse(compressed.Substring(GuidKeyword.Length));
             }
             else if (compressed.StartsWith(ImportFromKeyword))
             {
@@ -417,8 +417,8 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
 
         private static bool HasExtension(IUserDefinedType userDefinedType, string key)
         {
-            var csAlias = userDefinedType[CurrentLanguage];
-            return csAlias != null && csAlias.Extension.ContainsKey(key);
+            var alias = userDefinedType[CurrentLanguage];
+            return alias != null && alias.Extension.ContainsKey(key);
         }
 
 
@@ -556,16 +556,16 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
             if (writer == null)
                 throw new ArgumentNullException("writer");
 
-            ITypeTuple rank = null;
-            Match returnReplacementTypeMatch = DelphiFunction.Match(line.Original);
+            ITypeTuple returnType = null;
+            Match functionMatch = DelphiFunction.Match(line.Original);
 
-            if (returnReplacementTypeMatch.Success)
+            if (functionMatch.Success)
             {
-                rank = GenTypeMirror.CreateFromDelphi(returnReplacementTypeMatch.Groups[3].Value, null, null);
+                returnType = GenTypeMirror.CreateFromDelphi(functionMatch.Groups[3].Value, null, null);
             }
 
-            Match match = returnReplacementTypeMatch.Success
-                ? returnReplacementTypeMatch
+            Match match = functionMatch.Success
+                ? functionMatch
                 : DelphiProcedure.Match(line.Original);
 
             if (match.Success)
@@ -576,21 +576,21 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
                 var modifierRegEx =
                     string.Join("|", modifiers.Select(pModifier => pModifier.ToString().ToLowerInvariant()));
                 var regEx = new Regex(string.Format(@"({0})\s+", modifierRegEx));
-                var parametersCSIfied = regEx.Replace(parameters, match1 =>
+                var parametersCSIfied = regEx.Replace(parameters, modifierMatch =>
                 {
                     ParameterModifier result;
-                    if (Enum.TryParse(match1.Value, true, out result))
+                    if (Enum.TryParse(modifierMatch.Value, true, out result))
                         return string.Empty;
-                    throw new NotSupportedException(string.Format("{0} is not a recognized delphi parameter modifier!", match1.Value));
+                    throw new NotSupportedException(string.Format("{0} is not a recognized delphi parameter modifier!", modifierMatch.Value));
                 }).Split(';');
 
                 writer.WriteLine("  {0}:", methodName);
 
                 writer.WriteLine("   guid: {0}", Guid.NewGuid().ToAlphaNumString());
 
-                if (rank != null)
+                if (returnType != null)
                 {
-                    writer.WriteLine("   return: {0}", rank.DotNet != null ? rank.DotNet.FullName : rank.Mirrored.Identifier);
+                    writer.WriteLine("   return: {0}", returnType.DotNet != null ? returnType.DotNet.FullName : returnType.Mirrored.Identifier);
                 }
 
                 if (parametersCSIfied.Length > 0)
@@ -617,7 +617,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Frontend.Delphi
                                              }
                                          })
                                      .SelectMany(a => a.paramDef.Vars,
-                                                 (_, varName) => string.Format("    - {0}: {1}", varName.Trim(), _.paramDef.ResolvedType))
+                                                 (a, varName) => string.Format("    - {0}: {1}", varName.Trim(), a.paramDef.ResolvedType))
                                      .ForEach(writer.WriteLine);
                 }
                 writer.WriteLine();
