@@ -52,8 +52,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
         }
 
         public static IEnumerable<FileInfo> YamlFiles(DirectoryInfo definitionDirectory, ISet<string> alreadyParsed) {
-            IEnumerable<FileInfo> rightFiles = definitionDirectory.EnumerateFiles().Where(file => Program.YamlExtensionPattern.IsMatch(file.Extension) && !alreadyParsed.Contains(file.FullName));
-            return rightFiles;
+            return definitionDirectory.EnumerateFiles().Where(file => Program.YamlExtensionPattern.IsMatch(file.Extension) && !alreadyParsed.Contains(file.FullName));
         }
 
         private static IEnumerable<IMappingEntry> SelectAllComplexDocuments(IEnumerable<IDocument> stream) {
@@ -109,7 +108,6 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
 
             ProgramState.Logger.Log(this, "success open file: name: {1} in {0} [{2}]", inputFile, Name, inputFile.FullName);
 
-            FileInfo thisFile = inputFile;
             ParseYamlStatement parseComplex = item => {
                 string target = item.KeyText();
                 ProgramState.Logger.Log(this, "found item: {0} -> {1}: {2}", target, item, item.GetType());
@@ -118,7 +116,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
             };
 
             MemoryCache.Default.Add(cacheKey, this, new CacheItemPolicy()); // cached before it parses: definition files importing each other get this one, not a new parser
-            IsParsedSucessfully = ReadYamlFile(thisFile, parseComplex);
+            IsParsedSucessfully = ReadYamlFile(inputFile, parseComplex);
         }
 
         public IReadOnlyDictionary<string, IParser> ReferencedParsers => new ReadOnlyDictionary<string, IParser>(_referencedParsers);
@@ -265,7 +263,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
             if (!dynRetType.IsAs(out item)) {
                 throw new SyntaxException(string.Format("we need a reference to the current declaration!, but have: {0} of type: {1}", dynRetType, dynRetType.GetType()));
             }
-            item.Declaration.ReturnType = ResolveType(((object)item.Value).ToString());
+            item.Declaration.ReturnType = ResolveType(item.Value.ToString());
         }
 
         #endregion
@@ -357,16 +355,14 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
             }
             // prevent endless recursion, especially when type is not present;
 
-            ITypeTuple ret = retType;
+            retType.Mirrored.IsNullable = nullable;
+            retType.Mirrored.FromAlias = fromAlias;
 
-            ret.Mirrored.IsNullable = nullable;
-            ret.Mirrored.FromAlias = fromAlias;
-
-            return ret;
+            return retType;
         }
 
         public long? ResolveConstant(string constantName) {
-            var constcandidatesBadList = from constant in Constants
+            var constantValues = from constant in Constants
                                          where constant.Item1 == constantName && constant.Item2 != null
                                          select constant
                                            into constant
@@ -376,7 +372,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser {
                                                    into a
                                                    where a.constantValue != null
                                                    select a.constantValue;
-            return constcandidatesBadList.SingleOrDefault();
+            return constantValues.SingleOrDefault();
         }
         #region AnalyzeType
         /** analyze the type for an suitable .net type */

@@ -36,9 +36,9 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser
 
         private static void Process(this IParser parser, DirectoryInfo generateDir)
         {
-            foreach (var language in IExtensibleEnumEx<Language, IBackend>.EnumerateImplementations())
+            foreach (var backend in IExtensibleEnumEx<Language, IBackend>.EnumerateImplementations())
             {
-                language.ProcessLanguage(parser, generateDir);
+                backend.ProcessLanguage(parser, generateDir);
             }
         }
 
