@@ -22,35 +22,35 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators {
 
     public static void AddReferencedModules([NotNull] this IBackend @this, [NotNull] IParser parser, IGenModule module) {
       var unitsToImport = @this.GetUnitsToImport(parser).ToList();
-      var unitsToImport2 = from unitToImport in unitsToImport
+      var unitNames = from unitToImport in unitsToImport
                            let unit = unitToImport.Unit
                            where unit != null
                            select unit;
-      foreach (var o in unitsToImport2) {
-        @this.AddUsing(module.Namespace, o,true);
+      foreach (var unitName in unitNames) {
+        @this.AddUsing(module.Namespace, unitName,true);
       }
     }
 
     [NotNull]
     [ItemNotNull]
     public static IEnumerable<UnitDesciptor> GetUnitsToImport([NotNull] this IBackend @this, [NotNull] DefinitionParser.IParser parser) {
-      var sumFromParser = from declarations in parser.IfaceMethodTable
+      var declarationTypes = from declarations in parser.IfaceMethodTable
         from declaration in declarations.Value
         select declaration.GetUserDefinedTypes;
-      var helper = new HashSet<UnitDesciptor>();
-      var userDefinedTypesFromSet  = from userDefinedType in sumFromParser.FlattenAndConcat(parser.UserDefinedTypes)
+      var units = new HashSet<UnitDesciptor>();
+      var userDefinedTypesFromSet  = from userDefinedType in declarationTypes.FlattenAndConcat(parser.UserDefinedTypes)
         let t= new { userDefinedType ,units = userDefinedType.UnitsToImport(@this.CurrentLanguage())}
         select new  { userDefinedType=t.userDefinedType, units=t.units };
       var unitsFromReferencedInterfaces = from referencedParser in parser.ReferencedParsers.Values
         where referencedParser != parser
         select new UnitDesciptor(@this.GetFullyQualified(referencedParser.Name));
       
-      helper.UnionWith(unitsFromReferencedInterfaces);
+      units.UnionWith(unitsFromReferencedInterfaces);
       foreach (var pair in userDefinedTypesFromSet) {
-        helper.UnionWith(pair.units);
+        units.UnionWith(pair.units);
       }
 
-      return helper;
+      return units;
     }
   }
 }

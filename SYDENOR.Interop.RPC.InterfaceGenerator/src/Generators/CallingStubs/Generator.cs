@@ -28,31 +28,31 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.CallingStubs
                 throw new ArgumentException(Resources.Generator_Generate_This_method_requires_to_build_a_new_module_, "genModule");
             }
 
-            string fileName;
-            var ifaceName = @this.GetNameOfIfaceAndNamespace(parser.Name, out fileName);
+            string nameSpace;
+            var ifaceName = @this.GetNameOfIfaceAndNamespace(parser.Name, out nameSpace);
             var senderName = @this.GetNameOfComponent(ifaceName, "Sender");
 
-            var namespace_ = @this.GetModuleAndNamespace(fileName, senderName, out genModule);
-            Reference.AddStandardEnumUsings(@this, namespace_);
+            var genNamespace = @this.GetModuleAndNamespace(nameSpace, senderName, out genModule);
+            Reference.AddStandardEnumUsings(@this, genNamespace);
             @this.AddStdUsings(genModule);
 
-            var snd = @this.CreateCompontentClass(ifaceName, senderName, RPCExportTarget.Sender, namespace_);
-            snd.Attributes.AddIfNotNull(@this.CreateGuidAttribute(parser.SenderGuid));
+            var sender = @this.CreateCompontentClass(ifaceName, senderName, RPCExportTarget.Sender, genNamespace);
+            sender.Attributes.AddIfNotNull(@this.CreateGuidAttribute(parser.SenderGuid));
 
             var guidsPair = new[]
             {
-                @this.CeateGuidConst(GuidIndex.CalleeTypeID, namespace_, ifaceName, parser.IfaceGuid),
-                @this.CeateGuidConst(GuidIndex.CallerTypeID, namespace_, ifaceName, parser.SenderGuid),
+                @this.CeateGuidConst(GuidIndex.CalleeTypeID, genNamespace, ifaceName, parser.IfaceGuid),
+                @this.CeateGuidConst(GuidIndex.CallerTypeID, genNamespace, ifaceName, parser.SenderGuid),
             };
 
             var guids = new List<Guid>();
             var unpackerParams = @this.GetUnpackerDelegateParams();
             foreach (var method in parser.IfaceMethodTable.SelectMany(method => method.Value))
             {
-                Serializers.CreateFireMethod(@this, ifaceName, snd, method, guidsPair, unpackerParams, guids);
+                Serializers.CreateFireMethod(@this, ifaceName, sender, method, guidsPair, unpackerParams, guids);
             }
 
-            @this.CreateComponentSupport(namespace_, ifaceName, snd, guids, guidsPair);
+            @this.CreateComponentSupport(genNamespace, ifaceName, sender, guids, guidsPair);
 
             return genModule;
         }

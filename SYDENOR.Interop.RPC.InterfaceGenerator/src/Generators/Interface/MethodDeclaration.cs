@@ -37,11 +37,11 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.Interface
 
             if (@this.CurrentLanguage().NeedsArrayAliasing())
             {
-                var selectMany = from parameter in decl.Parameters
+                var aliases = from parameter in decl.Parameters
                                  from alias in @this.TryGetAlias(parameter.Type)
                                  select alias;
 
-                @this.AddAliases(genNamespace, true, selectMany);
+                @this.AddAliases(genNamespace, true, aliases);
             }
 
             @this.AddConstants(genNamespace, constants, decl.Guid);
