@@ -76,7 +76,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend {
                 null,
                 ((IEnumerable) parameters).CastToIteratorDeep<IParameterTuple>(
                     pParam => pParam.IsCode(),
-                    pParam => new ParameterTuple(null, ((object) pParam).ToCode(), GenPassMode.Default, null, null)
+                    pParam => new ParameterTuple(null, pParam.ToCode(), GenPassMode.Default, null, null)
                     )
                 );
         }

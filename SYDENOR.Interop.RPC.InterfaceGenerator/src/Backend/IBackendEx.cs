@@ -23,8 +23,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend {
         }
 
         public static IParameterTuple GetGuidParameter(this IBackend @this) {
-            var guidParameter = @this.GetUnpackerDelegateParams()[0];
-            return guidParameter;
+            return @this.GetUnpackerDelegateParams()[0];
         }
     }
 }

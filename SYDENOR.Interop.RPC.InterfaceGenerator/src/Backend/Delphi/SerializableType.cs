@@ -83,8 +83,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Backend.Delphi
                 throw new ArgumentException(typeTuple.UserDefined + " is not known", "typeTuple");
             }
             Type dotNetType;
-            var b = typeTuple.TryToDotNetType(out dotNetType) && dotNetType != null && dotNetType.IsArray;
-            if (b)
+            if (typeTuple.TryToDotNetType(out dotNetType) && dotNetType != null && dotNetType.IsArray)
             {
                 var type = dotNetType.GetDeepElementType();
                 if (type == typeof(char))

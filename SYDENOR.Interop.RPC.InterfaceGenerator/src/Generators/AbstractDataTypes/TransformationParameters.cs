@@ -37,7 +37,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.AbstractDataTypes {
         }
 
         public IGenClass CreateAndAddClass(string name) {
-            return (IGenClass)Namespace.Add((IGenMultiLine)Backend.CreateProxyClass(name));
+            return (IGenClass)Namespace.Add(Backend.CreateProxyClass(name));
         }
 
         public void ApplyTranformations() {
