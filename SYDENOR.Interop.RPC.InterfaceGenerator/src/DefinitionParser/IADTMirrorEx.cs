@@ -11,7 +11,6 @@ using SYDENOR.Code.Generator.Base.MirroringSupport.Builder;
 using SYDENOR.Data.Yaml;
 using SYDENOR.Interop.RPC.InterfaceGenerator.Mirror;
 using SYDENOR.Interop.RPC.Shared;
-using YmlYamlException = SYDENOR.Data.Yaml.YamlException;
 
 #pragma warning disable 1591
 namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser
@@ -26,7 +25,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.DefinitionParser
             var fields = definition.Value as IMapping;
             var fieldList = definition.Value as ISequence;
             if (fields == null && fieldList == null)
-                throw new YmlYamlException(string.Format("the definition of {0} holds no fields", definition.KeyText()));
+                throw new YamlException(string.Format("the definition of {0} holds no fields", definition.KeyText()));
 
             // fields are written either as one mapping or as a list of single-entry mappings
             var mappings = fields != null ? new[] { fields } : fieldList.OfType<IMapping>();
