@@ -166,12 +166,12 @@ namespace SYDENOR.Code.Generator.CSharp
     {
     }
 
-    private static ITypeTuple IsPredefined( String typeName)
+    private static ITypeTuple FindPredefined( String typeName)
     {
-      String immutableTypeName = TypeMirrorMappings.TrimSystemNamespace( typeName );
+      String trimmedTypeName = TypeMirrorMappings.TrimSystemNamespace( typeName );
       ITypeTuple primitiveType ;
 
-      switch( immutableTypeName )
+      switch( trimmedTypeName )
       {
         case "short": return Int16.Copy();
         case "ushort": return UInt16.Copy();
@@ -184,7 +184,7 @@ namespace SYDENOR.Code.Generator.CSharp
         case "void": return Void.Copy();
         default:
           {
-            CSharpMapping.TryLocalToMirror( immutableTypeName, out primitiveType );
+            CSharpMapping.TryLocalToMirror( trimmedTypeName, out primitiveType );
 
             var tmpResult = primitiveType.CopyIfNotNull() ??
                             new TypeTuple( Type.GetType(typeName, false), null );
@@ -234,7 +234,7 @@ namespace SYDENOR.Code.Generator.CSharp
 
         return TryGetArrayType( @base );
       }
-      ITypeTuple findPredefined = IsPredefined( type );
+      ITypeTuple findPredefined = FindPredefined( type );
 
       if ( findPredefined != null && findPredefined.DotNet != null && findPredefined.Mirrored != null) // e.g. System.String)
         return findPredefined;
@@ -270,9 +270,9 @@ namespace SYDENOR.Code.Generator.CSharp
 
     public override Boolean TryToDotNetType( out Type dotNetType )
     {
-      var pu = IsPredefined( Identifier );
+      var predefined = FindPredefined( Identifier );
 
-      dotNetType = pu != null ? GetNullable( pu.DotNet ) : null;
+      dotNetType = predefined != null ? GetNullable( predefined.DotNet ) : null;
 
       if ( dotNetType != null && IsArrayType )
         dotNetType = TryGetArrayType( this, dotNetType ).DotNet;
