@@ -241,10 +241,7 @@ namespace SYDENOR.Code.Generator.CSharp
 
       if ( null != resolver && null == userDefined )
       {
-        ITypeResolver tmpR = resolver;
-        bool          b    = true;
-
-        return tmpR.ResolveType( type, false, b ).CopyIfNotNull();
+        return resolver.ResolveType( type, false, true ).CopyIfNotNull();
       }
 
 
@@ -284,7 +281,7 @@ namespace SYDENOR.Code.Generator.CSharp
     private Type GetNullable( Type dotNet )
     {
       Func< Type > lNullableToDotNet = () => Type.GetType( string.Format( "{0}`1[{1}]", typeof( Nullable ).FullName, dotNet ) );
-      var          lTmpResult        = IsNullable ? (Type)lNullableToDotNet.Debug() : dotNet;
+      var          lTmpResult        = IsNullable ? lNullableToDotNet.Debug() : dotNet;
 
       return lTmpResult;
     }
