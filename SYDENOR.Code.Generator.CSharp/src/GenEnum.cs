@@ -24,20 +24,20 @@ namespace SYDENOR.Code.Generator.CSharp
 
         public override IGenLine DeclaratorLine(int indent, bool _ = false)
         {
-            string bt;
+            string baseTypeDecl;
             if (BaseType != null)
             {
-                Type tBt;
-                if (BaseType.TryToDotNetType(out tBt) && tBt.IsPrimitive)
+                Type dotNetBaseType;
+                if (BaseType.TryToDotNetType(out dotNetBaseType) && dotNetBaseType.IsPrimitive)
                 {
-                    string integralCSType, castPrefix;
-                    if (tBt.TryToIntegralType(out integralCSType, out castPrefix))
+                    string integralCSType, suffix;
+                    if (dotNetBaseType.TryToIntegralType(out integralCSType, out suffix))
                     {
-                        bt = string.Format(": {0}", integralCSType);
+                        baseTypeDecl = string.Format(": {0}", integralCSType);
                     }
                     else
                     {
-                        throw new Exception(tBt + " not supported for enum basetype!");
+                        throw new Exception(dotNetBaseType + " not supported for enum basetype!");
                     }
                 }
                 else
@@ -47,9 +47,9 @@ namespace SYDENOR.Code.Generator.CSharp
             }
             else
             {
-                bt = "";
+                baseTypeDecl = "";
             }
-            return new BaseLine(indent, string.Format("{0} {1} {2}", Declarator, Identifier, bt), "{");
+            return new BaseLine(indent, string.Format("{0} {1} {2}", Declarator, Identifier, baseTypeDecl), "{");
         }
     }
 }
