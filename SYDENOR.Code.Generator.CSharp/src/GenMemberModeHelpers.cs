@@ -22,9 +22,9 @@ namespace SYDENOR.Code.Generator.CSharp
       var distinctMemberModes = from mode in EnumEx.GetDistinctEnumMembers<GenMemberMode>() where mode != GenMemberMode.Default where modes.HasFlag(mode) select mode;
 
       // ReSharper disable once PossibleMultipleEnumeration
-      var hasMemberMode = string.Join( " ", distinctMemberModes.Select(mode => mode.ToStableName().ToLowerInvariant()) );
+      var modeKeywords = string.Join( " ", distinctMemberModes.Select(mode => mode.ToStableName().ToLowerInvariant()) );
 
-      return hasMemberMode;
+      return modeKeywords;
     }
 
     /// <summary>
