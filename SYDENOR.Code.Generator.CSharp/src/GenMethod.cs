@@ -46,12 +46,12 @@ namespace SYDENOR.Code.Generator.CSharp
 
         private static string ConvertParameter(string current, IParameterTuple parameter, bool isDecl)
         {
-            var invokation = current.Trim().EndsWith("(");
+            var isFirstParameter = current.Trim().EndsWith("(");
             GenPassMode pm = parameter.PassMode;
             GenPassMode effective = pm.HasFlag(GenPassMode.Optional) ? GenPassMode.None : parameter.PassMode;
             var typename = parameter.Mirrored.ToCSDecl();
             string result = current
-                            + (invokation ? "" : ", ")
+                            + (isFirstParameter ? "" : ", ")
                             + GenMemberModeHelpers.ToCSDecl(effective)
                                                   .AddSpaceIfNotEmpty()
                             + (isDecl ? typename + " " : "")
