@@ -39,9 +39,9 @@ namespace SYDENOR.Code.Generator.CSharp
       return new GenConst(Identifier, Type, Value);
     }
 
-    public override IEnumerable<IGenLine> Lines(Int32 intend)
+    public override IEnumerable<IGenLine> Lines(Int32 indent)
     {
-      yield return new BaseLine(intend, StatReadonly.ToCSDecl(Type) + " " + Type.ToCSDecl() + " " + Identifier + " = " + Value.ToLiteral(),";" );
+      yield return new BaseLine(indent, StatReadonly.ToCSDecl(Type) + " " + Type.ToCSDecl() + " " + Identifier + " = " + Value.ToLiteral(),";" );
       yield break;
     }
 

@@ -11,10 +11,10 @@ namespace SYDENOR.Code.Generator.CSharp
 
     #region Overrides of BaseImportList
 
-    protected override IGenImport ProcessImport( System.Collections.Generic.IList<IGenImport> import, Int32 i,
+    protected override IGenImport ProcessImport( System.Collections.Generic.IList<IGenImport> imports, Int32 i,
                                                  Int32 count )
     {
-      return import[i];
+      return imports[i];
     }
 
     #endregion
