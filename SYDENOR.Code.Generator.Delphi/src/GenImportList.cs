@@ -11,11 +11,11 @@ namespace SYDENOR.Code.Generator.Delphi
         {
         }
 
-        protected override IGenImport ProcessImport(IList<IGenImport> import, int i, int count)
+        protected override IGenImport ProcessImport(IList<IGenImport> imports, int i, int count)
         {
-            import[i].EOL = (i < (count - 1)) ? "," : ";";
+            imports[i].EOL = (i < (count - 1)) ? "," : ";";
 
-            return import[i];
+            return imports[i];
         }
 
         protected override IGenMultiLine InternalClone()
