@@ -44,11 +44,11 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.ReceivingComponent
 
             var guidConsts = new[]
                              {
-                                 // 4. create a namespace level guid for the interface, so the components can be registered globally
+                                 // create a namespace level guid for the interface, so the components can be registered globally
                                  @this.CeateGuidConst(GuidIndex.CalleeTypeID, genNamespace, name, parser.IfaceGuid)
                              };
 
-            // 5. create method signature and multicast event for each method
+            // create method signature and multicast event for each method
             var registerMethodGuids = new List<Guid>();
 
             var unpackerParams = @this.GetUnpackerDelegateParams();
@@ -65,7 +65,7 @@ namespace SYDENOR.Interop.RPC.InterfaceGenerator.Generators.ReceivingComponent
 
                 @this.CreateEvent(@class, decl, parameters);
 
-                // 6. create unpackMethod
+                // create unpackMethod
 
                 // a) create private unpacker method, which expects the method id, 
                 //    i) checks the guid, if it is correct, 
